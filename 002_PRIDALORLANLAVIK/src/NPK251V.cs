@@ -1,0 +1,82 @@
+using System;
+using System.IO;
+using System.Text;
+
+namespace PRIDALOR.LANLAVIK
+{
+    public class NPK251V : NPKDT
+    {
+        public override void Read(Stream s, IDokument dok)
+        {
+            string l;
+
+            string ammMeinmGrppos;
+            string ammMeinm;
+            string ammPreisNr;
+            string ammProdCode;
+            string ammKzAlternativ;
+            string ammPubCodeKzTheme;
+            string ammBeginnEintrag;
+            string ammText;
+
+            string ammNextPreisNr = "";
+            KatalogPosition pos = null;
+
+            System.Text.Encoding cp850 = System.Text.Encoding.GetEncoding(850);
+            // The file is read with code page 850 so that the text fields decode correctly.
+            StreamReader sr = new StreamReader(s, cp850);
+            while ((l = sr.ReadLine()) != null)
+            {
+                //Einlesen der einzelnen Dateiabschnitte
+                ammPreisNr = l.Substring(0, 12);
+                ammMeinmGrppos = l.Substring(12, 2);
+                ammMeinm = l.Substring(14, 2);
+                ammKzAlternativ = l.Substring(16, 1);
+                ammProdCode = l.Substring(17, 2);
+                ammPubCodeKzTheme = l.Substring(19, 2);
+                ammBeginnEintrag = l.Substring(21, 2);
+                // Every line needs at least 23 characters or Substring throws.
+                ammText = l.Substring(23);
+
+                //AMMSatz erzeugen
+                ITextzeile amm = new Textzeile();  
+                // The fields are stored under the generic text-line slots: group position as
+                // VariableNr and unit as ZeileNr.
+                amm.VariableNr = ammMeinmGrppos;
+                amm.ZeileNr = ammMeinm;
+                amm.AlternativGruppe = ammKzAlternativ;
+                amm.PubCode = ammPubCodeKzTheme;
+                amm.BeginnEintrag = ammBeginnEintrag;
+                amm.Text = ammText;
+
+                // Lines are grouped by their 12-character price number, so the file must be sorted
+                // by it.
+                if (ammNextPreisNr != ammPreisNr)
+                {
+                    //Die Position erzeugen
+                    this.PrepareNewPosition(ref ammPreisNr, ref ammNextPreisNr, ref pos, ((NPKKatalog)dok).Anwendung);
+
+                    // The position's unit comes from the product-code field, and only the first
+                    // line of a group sets it.
+                    pos.Mengeneinheit = ammProdCode;
+                    pos.Postext.AddTextzeile(amm);
+                    // The 12-character number is also taken as the price. A non-numeric value
+                    // throws a FormatException.
+                    pos.Einheitspreis2 = Convert.ToDecimal(ammPreisNr);
+                }
+                else
+                {
+                    //Keine neue Position, den Positionstext updaten
+                    pos.Postext.AddTextzeile(amm);
+                }
+            }
+            // Traverse runs only when at least one line was read.
+            if (pos != null)
+            {
+                ((NPKKatalog)dok).Anwendung.UpdatePosition(pos, null);
+                NPKKatalog nka = (NPKKatalog)dok;
+                nka.Traverse();
+            }
+        }
+    }
+}
