@@ -139,8 +139,12 @@ namespace elrevan.lb.Parser.Core
 			return true;
         }
 
+        /// <summary>
+        /// A sequence passed as a plain LParser is flattened like the typed overload does.
+        /// </summary>
         public static LSeqParser get(LParser l, LParser r)
         {
+            if (r is LSeqParser) return get(l, (LSeqParser)r);
             LSeqParser n = new LSeqParser(l,r);
             return n;
         }
