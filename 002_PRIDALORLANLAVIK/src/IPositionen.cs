@@ -17,7 +17,7 @@ namespace PRIDALOR.LANLAVIK
 	public delegate bool NotificationPos(IPosition pos, string property);
 	/// <summary>
 	/// An ITeilmenge cannot call the licence check itself, so this delegate is set at program
-	/// start; until then IsCRBLizenzNutzen cannot reach the check.
+	/// start; until then IsLANLAVIKLizenzNutzen cannot reach the check.
 	/// </summary>
 	public delegate bool delegateIsCRBLizenzNutzen(IPositionsnummer num);
 
@@ -48,6 +48,11 @@ namespace PRIDALOR.LANLAVIK
 		/// numerically depends on this order.
 		/// </summary>
 		subelement = 4,
+		/// <summary>
+		/// Below subelement, with the value 5 = MaxCodeLenghtBkp (ToBkpLevel reads the value as the
+		/// code length). BkpLevel() does not return it; level comparisons use it as a bound.
+		/// </summary>
+		zuschlag = 5,
 	}
 
 	public enum eKonditionArt
@@ -381,7 +386,7 @@ namespace PRIDALOR.LANLAVIK
 				/// Die Funktion kann in dieser Klasse nicht direkt aufgerufen werden, darum wird das entsprechende
 				/// Delegat korrekterweise zu Programmstart gesetzt.
 				/// </summary>
-			bool IsCRBLizenzNutzen { get; }
+			bool IsLANLAVIKLizenzNutzen { get; }
 
 
 			#region DevisPosition Selektoren Eigenschaften
@@ -577,6 +582,226 @@ namespace PRIDALOR.LANLAVIK
 
 			void Serialize(BinaryWriterD5 writer);
 			void Deserialize(BinaryReaderD5 reader);
+		}
+
+		// IPosition
+
+		/// <summary>
+		/// Die Interface Klasse für alle Positionen (Katalog-, Kapitel-, eBKP- und Devispositionen).
+		/// </summary>
+		public interface IPosition
+		{
+			/// <summary>
+			/// Positionen&lt;T&gt; sets the number on a new position before it is inserted, so the
+			/// setter is part of the interface.
+			/// </summary>
+			IPositionsnummer Posnum { get; set; }
+			IPositionstext Postext { get; }
+			IPositionstext Suchtiteltext { get; }
+			IPositionstext Hinweistext { get; }
+
+			/// <summary>
+			/// Das Dokument, zu dem die Position gehört. Bei einem Devis ist es ein INPKDevis.
+			/// </summary>
+			IDokument Parent { get; set; }
+
+			bool IsFiltered { get; }
+
+				/// <summary>
+				/// Liefert True, falls die Position die lizenz-pflichtigen Daten verwendet.
+				/// Die Prüfung macht das INPKDevis im Parent.
+				/// </summary>
+			bool IsLANLAVIKLizenzNutzen { get; }
+
+			event NotificationPos TeilmengenChanged;
+
+			void OnPropertyChanged(string propertyName);
+		}
+
+		// IPositionsnummer
+
+		/// <summary>
+		/// Die Interface Klasse für alle Positionsnummern (Kapitel, Positionen, eBKP-Codes, Anwendung).
+		/// CompareTo gives the order of the sorted position lists.
+		/// </summary>
+		public interface IPositionsnummer : IComparable, ICloneable
+		{
+			/// <summary>
+			/// The number as stored: six characters chapter part, then the rest.
+			/// </summary>
+			string Posnum { get; set; }
+
+			string ToString(eToStringFormat format);
+			void ToInline(InlineCollection ilc, eToInlineFormat format);
+
+			ePosLevel Level();
+			/// <summary>
+			/// Liefert die Nummer auf den Level levelTarget gekürzt bzw. mit padWith aufgefüllt.
+			/// </summary>
+			IPositionsnummer ToLevel(ePosLevel levelTarget, char padWith);
+
+			eBkpLevel BkpLevel();
+			IPositionsnummer ToBkpLevel(eBkpLevel levelTarget);
+			string ToBkpIntern();
+			string FormatiertToBkpIntern();
+
+			eAnwLevel AnwLevel();
+
+			bool IsReservefenster();
+			bool IsPreisRelVBFenster(IPositionsnummer num);
+			/// <summary>
+			/// numList is an ArrayList of IPositionsnummer, as in Konditionszuordnung.PosnumList.
+			/// </summary>
+			bool IsMatchingTo(ArrayList numList);
+
+			int KapToInt();
+		}
+
+		// IPositionen
+
+		/// <summary>
+		/// Die Interface Klasse einer Liste von Positionen, sortiert nach Positionsnummer.
+		/// T has no constraint, so generic code with an unconstrained position type can use it.
+		/// </summary>
+		public interface IPositionen<T>
+		{
+			IList<T> Liste { get; }
+			int Count { get; }
+
+			/// <summary>
+			/// Returns default(T) if no position has this number.
+			/// </summary>
+			T GetPosition(IPositionsnummer num);
+			T GetPosition(int idx);
+
+			/// <summary>
+			/// Creates a position with the number num and inserts it.
+			/// </summary>
+			T AddNewPosition(IPositionsnummer num);
+			bool AddNewPosition(T pos);
+
+			/// <summary>
+			/// Raises UpdateNotification with pos and property. property may be left out, then it
+			/// is null.
+			/// </summary>
+			bool UpdatePosition(T pos, string property = null);
+			bool EditPosition(ref T pos);
+
+			event NotificationPos UpdateNotification;
+			event NotificationNum RemoveNotification;
+		}
+
+		// IDokument
+
+		/// <summary>
+		/// Die Interface Klasse für alle Dokumente (Katalog, Verzeichnis, eBKP, Devis).
+		/// </summary>
+		public interface IDokument
+		{
+			string sLoadedFileName { get; set; }
+			string sDefaultName { get; set; }
+			bool DocIsDirty { get; set; }
+		}
+
+		// INPKDevis
+
+		/// <summary>
+		/// Das Devis-Dokument des Programms, das diese Bibliothek verwendet. Es wird als
+		/// Position.Parent übergeben, darum ist es auch ein IDokument.
+		/// </summary>
+		public interface INPKDevis : IDokument
+		{
+			/// <summary>
+			/// Answers for Position.IsLANLAVIKLizenzNutzen through the licence check that the program
+			/// sets at start (see delegateIsCRBLizenzNutzen).
+			/// </summary>
+			bool CallDelegate_IsLANLAVIKLizenzNutzen(IPositionsnummer num);
+
+			/// <summary>
+			/// May be null when the devis has no definitions.
+			/// </summary>
+			AllMGLDefs AllMGLDefinitions { get; }
+
+			/// <summary>
+			/// True if measurement lines of a stage with this status count.
+			/// </summary>
+			bool IsAbrechnungsstatusAktiv(Abrechnungsstatus.eStatus status);
+
+			/// <summary>
+			/// Returns "" if the change from currentValue to newValue is allowed, otherwise the
+			/// error text.
+			/// </summary>
+			string IsPreisArtValid(char newValue, char currentValue);
+		}
+
+		// IMengeneinheit
+
+		/// <summary>
+		/// Die Interface Klasse einer Mengeneinheit.
+		/// </summary>
+		public interface IMengeneinheit
+		{
+			/// <summary>
+			/// The key in the unit lists, so it is only read through the interface.
+			/// </summary>
+			string Kuerzel { get; }
+			string KuerzelXML { get; set; }
+			string Bezeichnung { get; set; }
+			string BezeichnungXML { get; set; }
+
+			void ToInline(InlineCollection ilc, eToInlineFormat format);
+
+			void Serialize(BinaryWriterD5 writer);
+			void Deserialize(BinaryReaderD5 reader);
+		}
+
+		// IMengeneinheiten
+
+		/// <summary>
+		/// Die Interface Klasse der Liste aller Mengeneinheiten, Key ist das Kuerzel.
+		/// </summary>
+		public interface IMengeneinheiten
+		{
+			/// <summary>
+			/// Returns null if a unit with this code already exists.
+			/// </summary>
+			IMengeneinheit AddNewMengeneinheit(string kuerzel);
+			IMengeneinheit GetMengeneinheit(string kuerzel);
+			bool UpdateMengeneinheit(IMengeneinheit meh);
+
+			/// <summary>
+			/// Fills the list with the standard units.
+			/// </summary>
+			void FillMengeneinheiten();
+
+			void Serialize(BinaryWriterD5 writer);
+			void Deserialize(BinaryReaderD5 reader);
+		}
+
+		// IKondition
+
+		/// <summary>
+		/// Die Interface Klasse einer Kondition (Rabatt, MWSt, Skonto etc.)
+		/// </summary>
+		public interface IKondition
+		{
+			int ConditionID { get; }
+			eKonditionArt ConditionType { get; }
+			decimal ConditionValue { get; }
+			/// <summary>
+			/// The order in which the conditions are calculated.
+			/// </summary>
+			int Level { get; }
+			string Name { get; }
+		}
+
+		// IKonditionen
+
+		/// <summary>
+		/// Die Interface Klasse der Liste aller Konditionen eines Devis.
+		/// </summary>
+		public interface IKonditionen
+		{
 		}
 
 }

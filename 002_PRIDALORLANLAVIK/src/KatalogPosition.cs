@@ -26,7 +26,7 @@ namespace PRIDALOR.LANLAVIK
 		private ArrayList switchliste = null;
 		private IPositionsnummer templateposnum = null;
 		private IPositionsnummer untilposnum = null;
-		private DrareBex.PRIDALOR.LANLAVIKProdServer.Drawing blickfangzeichnung = null;
+		private DrareBex.PRIDALOR.CRBProdServer.Drawing blickfangzeichnung = null;
 
 		private Hinweistexte hinweistextdaten = null;
 		private KontextdatenZuPosition kontextdaten = null;
@@ -223,7 +223,7 @@ namespace PRIDALOR.LANLAVIK
 			}
 		}
 
-		public DrareBex.PRIDALOR.LANLAVIKProdServer.Drawing Blickfangzeichnung
+		public DrareBex.PRIDALOR.CRBProdServer.Drawing Blickfangzeichnung
 		{
 			get
 			{
@@ -399,7 +399,7 @@ namespace PRIDALOR.LANLAVIK
 			bool existsBlickfangzeichnung = reader.ReadBoolean();
 			if (existsBlickfangzeichnung)
 			{
-				this.blickfangzeichnung = new DrareBex.PRIDALOR.LANLAVIKProdServer.Drawing();
+				this.blickfangzeichnung = new DrareBex.PRIDALOR.CRBProdServer.Drawing();
 				this.blickfangzeichnung.number = reader.ReadStringNullable();
 				this.blickfangzeichnung.mimeType = reader.ReadStringNullable();
 				int len = reader.ReadInt32();

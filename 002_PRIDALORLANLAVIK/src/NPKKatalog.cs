@@ -4,7 +4,7 @@ using System.Linq;
 using System.IO;
 using PRIDALOR.LIB;
 using PRIDALOR.LANLAVIKService;
-using PRIDALOR.LANLAVIKService.WebServAccessor;
+using static PRIDALOR.CRBService.WebServAccessor;
 using System.ComponentModel;
 using System.Windows;
 using System.Runtime.Serialization;
@@ -410,7 +410,7 @@ namespace PRIDALOR.LANLAVIK
             bool bLoginSuccess = katalog.LoginWithLui(this.d_sLui, this.d_sSignature, out sError);
             if (bLoginSuccess)
             {
-                data = katalog.DownloadSingleFile(DrareBex.PRIDALOR.LANLAVIKProdServer.TLanguage.Deutsch, sFilename, version, out sError);
+                data = katalog.DownloadSingleFile(DrareBex.PRIDALOR.CRBProdServer.TLanguage.Deutsch, sFilename, version, out sError);
                 katalog.Logout(out sError);
             }
             return data;
@@ -892,7 +892,7 @@ namespace PRIDALOR.LANLAVIK
                     // Numbers at chapter level or above take the chapter mark. Deeper numbers take
                     // the marks stored on the matching position and stay unset when no position
                     // matches.
-                    if (posnum.Level() <= PositionLevels.Kapitel)
+                    if (posnum.Level() <= ePosLevel.Kapitel)
                     {
                         rating.Kennzeichnung = this.EcoDevisKapitel.Mark;
                     }
@@ -939,7 +939,7 @@ namespace PRIDALOR.LANLAVIK
                         EcoDevisKriterien comparison = new EcoDevisKriterien();
                         comparison.Geltungsbereich = string.Format("Position {0:D3}.{1:D3}", compar.npkHPosition, compar.npkUPosition);
                         Positionsnummer posnum = new Positionsnummer(this, compar.npkHPosition, compar.npkUPosition);
-                        if (posnum.Level() <= PositionLevels.Kapitel)
+                        if (posnum.Level() <= ePosLevel.Kapitel)
                         {
                             comparison.Kennzeichnung = this.EcoDevisKapitel.Mark;
                         }

@@ -607,7 +607,7 @@ namespace PRIDALOR.LANLAVIK
                             cmax = maxch;
                             minval = 0;
                         }
-                        else if (l < eBkpLevel.substitute)
+                        else if (l < eBkpLevel.subelement)
                         {
                             cmin = 1;
                             cmax = 9;
@@ -780,7 +780,7 @@ namespace PRIDALOR.LANLAVIK
                             level_filter = (int)l + 1 - 4;
                             minval = 0;
                         }
-                        else if (l < ePosLevel.RasterLevel)
+                        else if (l < ePosLevel.Unterposition)
                         {
                             level_filter = (int)l + 1 - 4;
                             minval = 1;

@@ -1,7 +1,5 @@
 using System;
 using System.Windows.Documents;
-using CodeSmart.Core.Tools;
-using PRIDALOR.LGM;
 
 namespace PRIDALOR.LANLAVIK
 {

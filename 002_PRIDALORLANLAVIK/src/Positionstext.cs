@@ -1,5 +1,4 @@
 using System;
-using PRIDALOR.NPK;
 using PRIDALOR.LIB;
 using System.Collections;
 using System.Windows;
@@ -7,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Documents;
 using System.Collections.Generic;
-using PRIDALOR.COMP;
 
 namespace PRIDALOR.LANLAVIK
 {

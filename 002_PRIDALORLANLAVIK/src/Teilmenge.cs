@@ -1464,7 +1464,7 @@ namespace PRIDALOR.LANLAVIK
                     // Open and billed lines both add to MengenTotalRechnung; planned lines do not.
                     // Example: planned 4, open 3, billed 2 gives Unverrechnet 3, Verrechnet 2,
                     // Rechnung 5.
-                    if (etappe.Status.Status == Abrechnungsstatus.eStatus.offen)
+                    if (etappe.Status.Status == Abrechnungsstatus.eStatus.nicht_verrechnet)
                     {
                         MengenTotalUnverrechnet = MengenTotalUnverrechnet + aZeile.Menge;
                         MengenTotalRechnung = MengenTotalRechnung + aZeile.Menge;

@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Data;
-using DrareBex.PRIDALOR.LANLAVIKProdServer;
+using DrareBex.PRIDALOR.CRBProdServer;
 using System.Windows.Media.Imaging;
 using System.IO;
 using System.Drawing;

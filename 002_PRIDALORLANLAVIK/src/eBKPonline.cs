@@ -18,7 +18,7 @@ namespace PRIDALOR.LANLAVIK
             if (ebkp == null)
                 throw new ArgumentException(String.Format("dok vom Typ {0} wird hier erwartet", typeof(eBKPKatalog)));
 
-            ebkp.CrbBkpTyp = structureType;
+            ebkp.LanlavikBkpTyp = structureType;
 
             //Sprachcode aktualisieren
             string sprachcode = new SPConline().getSprachcode(bs.language);

@@ -1,3 +1,4 @@
+using PRIDALOR.CRBService;
 namespace PRIDALOR.LANLAVIKService
 {
     public class WebServAccessorKontextDaten : WebServAccessor
