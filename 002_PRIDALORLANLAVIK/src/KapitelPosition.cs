@@ -51,7 +51,7 @@ namespace PRIDALOR.LANLAVIK
 		{
 			base.Deserialize(reader);
 			this.versionsjahr = Jahreszahl.Deserialize(reader);
-			this.kapnum.Posnum = reader.ReadString();
+			this.kapnum = new Positionsnummer(reader.ReadString());
 		}
 	}
 }

@@ -24,12 +24,15 @@ namespace PRIDALOR.LANLAVIK
   public Kontextdatum() { }
 
   /// <summary>
-  /// This copy constructor copies nothing, so subclasses chaining to it start with empty
-  /// InformationsDateien and WebLinks and null npk ids.
+  /// Copies the npk ids, and the files and links as new lists.
   /// </summary>
   public Kontextdatum(Kontextdatum that)
   {
-  
+   npkHPosition        = that.npkHPosition;
+   npkUPosition        = that.npkUPosition;
+   npkVariable         = that.npkVariable;
+   informationsDateien = new List<KontextdatenInformationsdatei>(that.informationsDateien);
+   webLinks            = new List<KontextdatenWeblink>(that.webLinks);
   }
 
   #endregion

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 
@@ -20,6 +21,8 @@ namespace PRIDALOR.LANLAVIK
             string ailtext;
 
             KatalogPosition pos = null;
+            // Die Zeilen des Hinweistextes der aktuellen Position, je Variable mit "\n" verbunden
+            Dictionary<string, string> hinweise = new Dictionary<string, string>();
 
             System.Text.Encoding cp850 = System.Text.Encoding.GetEncoding(850);
             // Code page 850 must be requested explicitly, since the StreamReader default is UTF-8
@@ -54,21 +57,40 @@ namespace PRIDALOR.LANLAVIK
                 // hint text.
                 if (ailtestnr != ailnextnr)
                 {
+                    // Die Hinweistexte der vorigen Position setzen, bevor sie gespeichert wird
+                    SetHinweistexte(pos, hinweise);
                     //Die Position erzeugen für den Hinweistext
                     this.PrepareNewPosition(ref ailtestnr, ref ailnextnr, ref pos, ((NPKKatalog)dok).Positionen);
-
-                    pos.Hinweistext.AddTextzeile(ail);
                 }
-                else
-                {
-                    //Keine neue Position, die Textzeile dem Hinweistext hinzufügen
-                    pos.Hinweistext.AddTextzeile(ail);
-                }
+                //Die Textzeile dem Hinweistext ihrer Variable hinzufügen
+                string bisher;
+                hinweise[ail.VariableNr] = hinweise.TryGetValue(ail.VariableNr, out bisher) ? bisher + "\n" + ail.Text : ail.Text;
             }
             // The last position is written here because no later change of number follows it. An
             // empty file leaves pos null and writes nothing.
             if (pos != null)
+            {
+                SetHinweistexte(pos, hinweise);
                 ((NPKKatalog)dok).Positionen.UpdatePosition(pos, null);
+            }
+        }
+
+        /// <summary>
+        /// Stores the collected hint texts in Hinweistextdaten, as the online import does: variable
+        /// "00" holds the position's own text, every other variable its own. Then clears the list.
+        /// </summary>
+        private static void SetHinweistexte(KatalogPosition pos, Dictionary<string, string> hinweise)
+        {
+            foreach (KeyValuePair<string, string> hinweis in hinweise)
+            {
+                if (pos.Hinweistextdaten == null)
+                    pos.Hinweistextdaten = new Hinweistexte();
+                if (hinweis.Key == "00")
+                    pos.Hinweistextdaten.setHinweistextZuPosition(hinweis.Value);
+                else
+                    pos.Hinweistextdaten.setHinweistextZuVariable(hinweis.Key, hinweis.Value);
+            }
+            hinweise.Clear();
         }
     }
 }

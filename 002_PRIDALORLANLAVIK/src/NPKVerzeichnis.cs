@@ -67,7 +67,7 @@ namespace PRIDALOR.LANLAVIK
 			IPosition kat = this.Kapitelverzeichnis.GetPosition(num);
 			if (kat != null)
 			{
-				this.Suchtitel.Liste.Remove(kat.Suchtiteltext);
+				this.Suchtitel.SortedListe.Remove(kat.Suchtiteltext);
 			}
 			return true;
 		}

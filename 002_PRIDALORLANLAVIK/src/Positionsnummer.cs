@@ -164,10 +164,8 @@ namespace PRIDALOR.LANLAVIK
                     }
                     else
                     {
-                        // Both branches write the same text, so Num_KapSJJPPP shows no language
-                        // sign for position-level numbers.
                         if (format == eToInlineFormat.Num_KapSJJPPP)
-                            run3.Text = ToString(eToStringFormat.Kap_KKK) + "/ " + ToString(eToStringFormat.Pos_PPP);
+                            run3.Text = ToString(eToStringFormat.Kap_KKK_S_JJ) + "/ " + ToString(eToStringFormat.Pos_PPP);
                         else
                             run3.Text = ToString(eToStringFormat.Kap_KKK) + "/ " + ToString(eToStringFormat.Pos_PPP);
                      }

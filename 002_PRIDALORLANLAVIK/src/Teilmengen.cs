@@ -759,9 +759,9 @@ namespace PRIDALOR.LANLAVIK
         }
         public DevisPosition CopyFrom(KatalogPosition kp)
         {
-            // Clones kp and keeps only this instance's devis marker. This position's other data is
-            // not carried over. The cast throws unless kp's Clone returns a DevisPosition.
-            DevisPosition dpTemp = (DevisPosition)kp.Clone();
+            // Copies kp into a new DevisPosition and keeps only this instance's devis marker. This
+            // position's other data is not carried over.
+            DevisPosition dpTemp = new DevisPosition(kp);
             dpTemp.devis = this.devis;
             return dpTemp;
         }

@@ -118,7 +118,7 @@ namespace PRIDALOR.LANLAVIK
             IPosition pos = eBKPElemente.GetPosition(num);
             if (pos != null)
             {
-                Suchtitel.Liste.Remove(pos.Suchtiteltext);
+                Suchtitel.SortedListe.Remove(pos.Suchtiteltext);
             }
             return true;
         }
