@@ -95,8 +95,7 @@ namespace PRIDALOR.LANLAVIK
         }
 
         /// <summary>
-        /// The idx argument is not passed on, and objNew fills both item slots of the event
-        /// arguments.
+        /// Replace form with the index of the replaced item.
         /// </summary>
         public virtual void OnCollectionChanged( NotifyCollectionChangedAction action, KeyValuePair<IPositionsnummer, TPosition> objNew, KeyValuePair<IPositionsnummer, TPosition> objOld, int idx )
         {
@@ -104,7 +103,7 @@ namespace PRIDALOR.LANLAVIK
 
             if ( f != null && !bSuspendCollectionChangedNotification )
             {
-                f( this, new NotifyCollectionChangedEventArgs( action, objNew, objNew ) );
+                f( this, new NotifyCollectionChangedEventArgs( action, objNew, objOld, idx ) );
             }
         }
 

@@ -32,7 +32,7 @@ namespace PRIDALOR.LANLAVIK
 			this.BeginnEintrag = that.BeginnEintrag;
             this.BeginnEintrag3rdParty = that.BeginnEintrag3rdParty;
 			this.PubCode = that.PubCode;
-			// IsAlternVar is not copied, so a clone always starts with false.
+			this.IsAlternVar = that.IsAlternVar;
 			this.Text = that.Text;
 		}
 
