@@ -40,6 +40,16 @@ namespace PRIDALOR.CRBService
         private static readonly string SExMsgTitelPrefixProdSvc = "PRIDALOR CRBProdService ";
 
         /// <summary>
+        /// Base address of the context-data REST service, ending in "/", that every HttpGet_ method
+        /// puts in front of its route. Read once from the appSettings key "KontextdatenBaseUrl" of
+        /// the application configuration; missing or empty, the published service is used.
+        /// </summary>
+        private static readonly string SKontextdatenBaseUrl =
+            string.IsNullOrEmpty(System.Configuration.ConfigurationManager.AppSettings["KontextdatenBaseUrl"])
+                ? "https://contextdata.crb.ch/ctxdata/rest/1.0/published/"
+                : System.Configuration.ConfigurationManager.AppSettings["KontextdatenBaseUrl"];
+
+        /// <summary>
         /// Holds a payload under a string key so that ArraySorter can order arbitrary payloads by
         /// that key. Only d_sKey takes part in the comparison; d_aData is carried along untouched.
         /// </summary>
@@ -643,7 +653,7 @@ namespace PRIDALOR.CRBService
             client.Headers[HttpRequestHeader.Accept] = "*/*";
 
             // * Build URL get query
-            url = string.Format("https://contextdata.crb.ch/ctxdata/rest/1.0/published/revision/file/fileUUIDs/{0}", fileUUID);
+            url = SKontextdatenBaseUrl + string.Format("revision/file/fileUUIDs/{0}", fileUUID);
             // fileUUID and sessionID are inserted into the path and query unescaped, so they must
             // not contain characters that need URL encoding. The same holds for every string
             // placed into a URL in the HttpGet_ methods.
@@ -702,7 +712,7 @@ namespace PRIDALOR.CRBService
             var client = new System.Net.WebClient();
             PrepareHttpClient(ref client);
 
-            url = "https://contextdata.crb.ch/ctxdata/rest/1.0/published/eco/";
+            url = SKontextdatenBaseUrl + "eco/";
             url = url + string.Format("contextDataPositionsForChapter/chapters/{0}/languages/{1}/versions/{2}/revisions/{3}?sessiontoken={4}",
                                       chapter, language, version, revision, sessionID);
             try
@@ -740,7 +750,7 @@ namespace PRIDALOR.CRBService
             var client = new System.Net.WebClient();
             PrepareHttpClient(ref client);
             
-            url = "https://contextdata.crb.ch/ctxdata/rest/1.0/published/eco/";
+            url = SKontextdatenBaseUrl + "eco/";
             url = url + string.Format("ecoDataRatingForPosition/chapters/{0}/languages/{1}/versions/{2}/revisions/{3}",
                                       chapter, language, version, revision);
             // The optional segments always follow in the order H, U, variable, and a null one is
@@ -796,7 +806,7 @@ namespace PRIDALOR.CRBService
             var client = new System.Net.WebClient();
             PrepareHttpClient(ref client);
             
-            url = "https://contextdata.crb.ch/ctxdata/rest/1.0/published/eco/";
+            url = SKontextdatenBaseUrl + "eco/";
             url = url + string.Format("ecoDataComparisonForPosition/chapters/{0}/languages/{1}/versions/{2}/revisions/{3}",
                                       chapter, language, version, revision);
             if (npkHPosition != null)
@@ -835,7 +845,7 @@ namespace PRIDALOR.CRBService
             var client = new System.Net.WebClient();
             PrepareHttpClient(ref client);
 
-            url = "https://contextdata.crb.ch/ctxdata/rest/1.0/published/eco/";
+            url = SKontextdatenBaseUrl + "eco/";
             url = url + string.Format("contextFileMetadataForPosition/chapters/{0}/languages/{1}/versions/{2}/revisions/{3}",
                                        chapter, language, version, revision);
             if (npkHPosition != null)
@@ -869,7 +879,7 @@ namespace PRIDALOR.CRBService
             var client = new System.Net.WebClient();
             PrepareHttpClient(ref client);
 
-            url = "https://contextdata.crb.ch/ctxdata/rest/1.0/published/eco/";
+            url = SKontextdatenBaseUrl + "eco/";
             url = url + string.Format("file/fileUUIDs/{0}", kontextinformationsdatei.FileUUID);
             url = url + string.Format("?sessiontoken={0}", sessionID);
             try
@@ -900,7 +910,7 @@ namespace PRIDALOR.CRBService
             var client = new System.Net.WebClient();
             PrepareHttpClient(ref client);
 
-            url = "https://contextdata.crb.ch/ctxdata/rest/1.0/published/eco/";
+            url = SKontextdatenBaseUrl + "eco/";
             url = url + string.Format("contextDataLinksForPosition/chapters/{0}/languages/{1}/versions/{2}/revisions/{3}",
                                        chapter, language, version, revision);
             if (npkHPosition != null)
@@ -939,7 +949,7 @@ namespace PRIDALOR.CRBService
             var client = new System.Net.WebClient();
             PrepareHttpClient(ref client);
 
-            url = "https://contextdata.crb.ch/ctxdata/rest/1.0/published/revision/";
+            url = SKontextdatenBaseUrl + "revision/";
             url = url + string.Format("revisionDetailsForPosition/chapters/{0}/languages/{1}/versions/{2}/revisions/{3}",
                                        chapter, language, version, revision);
             if (npkHPosition != null)
@@ -978,7 +988,7 @@ namespace PRIDALOR.CRBService
             var client = new System.Net.WebClient();
             PrepareHttpClient(ref client);
 
-            url = "https://contextdata.crb.ch/ctxdata/rest/1.0/published/revision/";
+            url = SKontextdatenBaseUrl + "revision/";
             url = url + string.Format("contextFileMetadataForPosition/chapters/{0}/languages/{1}/versions/{2}/revisions/{3}",
                                        chapter, language, version, revision);
             if (npkHPosition != null)
@@ -1011,7 +1021,7 @@ namespace PRIDALOR.CRBService
             var client = new System.Net.WebClient();
             PrepareHttpClient(ref client);
 
-            url = "https://contextdata.crb.ch/ctxdata/rest/1.0/published/revision/";
+            url = SKontextdatenBaseUrl + "revision/";
             url = url + string.Format("file/fileUUIDs/{0}", kontextinformationsdatei.FileUUID);
             url = url + string.Format("?sessiontoken={0}", sessionID);
             try
@@ -1037,7 +1047,7 @@ namespace PRIDALOR.CRBService
             var client = new System.Net.WebClient();
             PrepareHttpClient(ref client);
 
-            url = "https://contextdata.crb.ch/ctxdata/rest/1.0/published/revision/";
+            url = SKontextdatenBaseUrl + "revision/";
             url = url + string.Format("contextDataLinksForPosition/chapters/{0}/languages/{1}/versions/{2}/revisions/{3}",
                                        chapter, language, version, revision);
             if (npkHPosition != null)
@@ -1073,7 +1083,7 @@ namespace PRIDALOR.CRBService
             var client = new System.Net.WebClient();
             PrepareHttpClient(ref client);
 
-            url = "https://contextdata.crb.ch/ctxdata/rest/1.0/published/revision/";
+            url = SKontextdatenBaseUrl + "revision/";
             url = url + string.Format("contextDataPositionsForChapter/chapters/{0}/languages/{1}/versions/{2}/revisions/{3}?sessiontoken={4}",
                                       chapter, language, version, revision, sessionID);
             try
@@ -1110,7 +1120,7 @@ namespace PRIDALOR.CRBService
             var client = new System.Net.WebClient();
             PrepareHttpClient(ref client);
 
-            url = "https://contextdata.crb.ch/ctxdata/rest/1.0/published/authWithLUI";
+            url = SKontextdatenBaseUrl + "authWithLUI";
 
             content = "";
             var request = new SessiontokenRequestJSON(lui, signature);
