@@ -163,11 +163,15 @@ namespace PRIDALOR.LANLAVIK
         }
 
         /// <summary>
-        /// Always returns true.
+        /// Removes the search title of the removed position, if it is found. Always returns true.
         /// </summary>
         private bool RemoveNotificationPosition(IPositionsnummer num)
         {
             IPosition pos = this.Positionen.GetPosition(num);
+            if (pos != null)
+            {
+                this.Suchtitel.SortedListe.Remove(pos.Suchtiteltext);
+            }
             return true;
         }
         #endregion

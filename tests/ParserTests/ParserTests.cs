@@ -159,6 +159,7 @@ namespace ParserTests
         {
             AssignGrammar g = new AssignGrammar();
             Assert.Equal(10, Match(g, "x1 \t'0aF'\r"));
+            Assert.Equal(10, Match(g, "x1 '0aF'\r\n"));
             Assert.Equal(-1, Match(g, "1x '0a'\n"));
             Assert.Equal(-1, Match(g, "x '0g'\n"));
         }

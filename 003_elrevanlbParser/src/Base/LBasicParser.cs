@@ -30,8 +30,7 @@ namespace elrevan.lb.Parser.Base
         {
             _squote = LRule.get(LChrLit.get('\''));
             _dquote = LRule.get(LChrLit.get('\"'));
-            _newline = LRule.get(LChrLit.get('\n'));
-            // Same pattern as _newline; both match only '\n'.
+            _newline = LRule.get(LStrLit.get("\r\n"));
             _linefeed = LRule.get(LChrLit.get('\n'));
             _return = LRule.get(LChrLit.get('\r'));
             _tab = LRule.get(LChrLit.get('\t'));
