@@ -110,9 +110,10 @@ namespace elrevan.lb.Parser.Calc
                     LStackElem farg = seqElem.get(1);
                     if (!farg.isA("float")) return false;
                     FloatElem resFloat = (FloatElem)farg;
-                    // Only values recorded with no decimal places are accepted.
+                    // Only values recorded with no decimal places, and not below zero, are accepted.
                     if (resFloat.mPrec != 0) return false;
                     long k = (long)(Math.Truncate(resFloat.mValue));
+                    if (k < 0) return false;
                     // 0 and 1 both give 1; the loop multiplies by k-1 down to 2, so 5 gives
                     // 5*4*3*2 = 120.
                     long r = (k == 0) ? 1 : k;

@@ -75,6 +75,7 @@ namespace ParserTests
             Assert.Equal(-1, Match(LRepParser.getRep(LChrLit.get('a'), 2, 3), "ab"));
             Assert.Equal(4, Match(LRepParser.getRep(LChrLit.get('a'), 1, 0), "aaaa"));
             Assert.Equal(0, Match(LRepParser.getCond(LChrLit.get('a')), "b"));
+            Assert.Equal(2, Match(LRepParser.getRep(LRepParser.getCond(LChrLit.get('a')), 0, 0), "aab"));
             Assert.Equal(-1, Match(LSeqParser.get(LChrLit.get('a'), LChrLit.get('b')), "ac"));
         }
 

@@ -27,8 +27,8 @@ namespace elrevan.lb.Parser.Base
             {
                 mSet = new SortedList<int,int>();
             }
-            // SortedList.Add throws on a duplicate code.
-            mSet.Add(i,i);
+            // A code added twice stays in the set once.
+            mSet[i] = i;
         } // method add()
 
         public override bool parse(LParserIO i)

@@ -51,10 +51,13 @@ namespace elrevan.lb.Parser.Core
                 while (r)
                 {
                     skip(io);
+                    int start = io.a();
                     r = mParser.run(io);
                     if (r)
                     {
                         counter++;
+                        // A match that consumed nothing would repeat forever at the same position.
+                        r = io.a() > start;
                     }
                 }
             }
