@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Runtime.Serialization;
 using System.Windows;
 using System.Xml.Serialization;
 
@@ -10,8 +11,12 @@ namespace PRIDALOR.LANLAVIK
     /// One measurement line of a Teilmenge. Lines are ordered and identified by ZeileNr alone.
     /// </summary>
     [Serializable()]
-    public class Ausmasszeile : IComparable, INotifyPropertyChanged
+    public class Ausmasszeile : IComparable, INotifyPropertyChanged, IDeserializationCallback
     {
+        /// <summary>
+        /// Not serialized. OnDeserialization sets it back to true so deserialized lines are not
+        /// hidden.
+        /// </summary>
         [NonSerialized()]
         private bool _IsFiltered = true;
 
@@ -282,6 +287,15 @@ namespace PRIDALOR.LANLAVIK
             {
                 throw new ArgumentNullException("Ausmasszeile ist nicht mit Teilmenge verknüpft");
             }
+        }
+
+        /// <summary>
+        /// The BinaryFormatter skips field initializers, so the non-serialized flag would otherwise
+        /// stay false.
+        /// </summary>
+        public void OnDeserialization(Object sender)
+        {
+            this._IsFiltered = true;
         }
 
         #endregion

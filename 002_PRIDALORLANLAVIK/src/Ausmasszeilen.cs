@@ -63,8 +63,8 @@ namespace PRIDALOR.LANLAVIK
         }
 
         /// <summary>
-        /// fehlercode 0 means success, 1 a duplicate ZeileNr, and 2 an exception while adding; the
-        /// message is set only for 1 and 2.
+        /// fehlercode 0 means success, 1 a duplicate ZeileNr, and 2 an exception while adding, after
+        /// which the line is not kept; the message is set only for 1 and 2.
         /// </summary>
         public bool AddAusmasszeile(Ausmasszeile az, Teilmenge tm, out int fehlercode, out string fehlermeldung)
         {
@@ -85,6 +85,7 @@ namespace PRIDALOR.LANLAVIK
                 }
                 catch (Exception e)
                 {
+                    this.azListe.Remove(az);
                     fehlermeldung = "Ausmasszeile kann nicht gespeichert werden: " + e.Message;
                     fehlercode = 2;
                     bResult = false;

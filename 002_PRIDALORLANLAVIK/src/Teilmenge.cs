@@ -68,6 +68,7 @@ namespace PRIDALOR.LANLAVIK
         {
             Teilmenge_Init();
             ePosLevel eLev = pos.Posnum.Level();
+            _Pos = pos;
         }
         #endregion Konstruktoren
 
@@ -340,10 +341,11 @@ namespace PRIDALOR.LANLAVIK
             set
             {
                 // An empty value leaves ObjPos unchanged, so the location part cannot be cleared
-                // here. Example: "A1" with "B2" becomes "A1 B2".
+                // here. Example: "A1" with "B2" becomes "A1 B2"; without an object code it becomes
+                // " B2", which ObjPosOGL later completes.
                 if (!string.IsNullOrEmpty(value))
                 {
-                    string[] aObjPos = _ObjPos.Split(' ');
+                    string[] aObjPos = (_ObjPos ?? "").Split(' ');
                     if (aObjPos.Length > 1)
                     {
                         _ObjPos = aObjPos[0] + " " + value.Trim();
@@ -655,10 +657,10 @@ namespace PRIDALOR.LANLAVIK
             set
             {
                 // An empty value changes nothing. Otherwise the variant part is replaced or
-                // appended.
+                // appended, also while the variant group is still empty.
                 if (!string.IsNullOrEmpty(value))
                 {
-                    string[] aVariantengruppe = _VarGr.Split(' ');
+                    string[] aVariantengruppe = (_VarGr ?? "").Split(' ');
                     if (aVariantengruppe.Length > 1)
                     {
                         _VarGr = aVariantengruppe[0] + " " + value.Trim();
@@ -1479,9 +1481,9 @@ namespace PRIDALOR.LANLAVIK
 
             // A null planned total means no planned measurement line was seen, and Menge is kept.
             // Otherwise Menge becomes the planned sum: lines of 2.500 and 1.500 set Menge to 4.000
-            // through the setter, which notifies the position. With MengenArt 'W', a non-zero sum
-            // makes that setter throw.
-            if (MengenTotalGeplant != null)
+            // through the setter, which notifies the position. A 'W' position has no quantity of
+            // its own and keeps Menge at zero.
+            if (MengenTotalGeplant != null && MengenArt != 'W')
             {
                 if (Menge != MengenTotalGeplant.Value) Menge = MengenTotalGeplant.Value;
             }

@@ -25,11 +25,11 @@ namespace PRIDALOR.LANLAVIK
         /// <summary>
         /// Calls ToString on value, so a null value throws instead of yielding an invalid result.
         /// </summary>
-        public static ValidationResult decimal_ValidationRule(object value, out decimal d)
+        public static ValidationResult decimal_ValidationRule(object value, System.Globalization.CultureInfo cultureInfo, out decimal d)
         {
-            // TryParse uses the current thread culture, so "1,5" and "1.5" are read differently
-            // depending on the machine settings.
-            bool b = decimal.TryParse(value.ToString(), out d);
+            // TryParse uses the culture passed to Validate, which is the one the binding converts
+            // with, so the accepted text is stored as the same number.
+            bool b = decimal.TryParse(value.ToString(), System.Globalization.NumberStyles.Number, cultureInfo, out d);
             if (b)
             {
                 return ValidationResult.ValidResult;
@@ -299,12 +299,12 @@ namespace PRIDALOR.LANLAVIK
                 return result;
             }
             // Empty input is accepted without further checks; any other value must be exactly six
-            // characters with no dot, e.g. "123456" passes and "12.345" fails.
+            // digits, e.g. "123456" passes and "12.345" or "12A456" fail.
             if (!string.IsNullOrEmpty(s))
             {
-                // Unlike the other rules, no Teilmenge setter is consulted, so only length and the
-                // dot are checked, not whether all characters are digits.
-                if (s.Length != 6 || s.Contains('.'))
+                // Unlike the other rules, no Teilmenge setter is consulted, so length and digits
+                // are checked here.
+                if (s.Length != 6 || s.Any(ch => ch < '0' || ch > '9'))
                 {
                     return new ValidationResult(false, "hier wird eine 6-stellige Nummer (ohne Punkt) erwartet");
                 }
@@ -342,7 +342,7 @@ namespace PRIDALOR.LANLAVIK
         public override ValidationResult Validate(object value, System.Globalization.CultureInfo cultureInfo)
         {
             decimal d;
-            var result = TeilmengeValidationRuleBase.decimal_ValidationRule(value, out d);
+            var result = TeilmengeValidationRuleBase.decimal_ValidationRule(value, cultureInfo, out d);
             if (result != ValidationResult.ValidResult)
             {
                 return result;
@@ -388,7 +388,7 @@ namespace PRIDALOR.LANLAVIK
         public override ValidationResult Validate(object value, System.Globalization.CultureInfo cultureInfo)
         {
             decimal d;
-            var result = TeilmengeValidationRuleBase.decimal_ValidationRule(value, out d);
+            var result = TeilmengeValidationRuleBase.decimal_ValidationRule(value, cultureInfo, out d);
             if (result != ValidationResult.ValidResult)
             {
                 return result;
@@ -411,7 +411,7 @@ namespace PRIDALOR.LANLAVIK
         public override ValidationResult Validate(object value, System.Globalization.CultureInfo cultureInfo)
         {
             decimal d;
-            var result = TeilmengeValidationRuleBase.decimal_ValidationRule(value, out d);
+            var result = TeilmengeValidationRuleBase.decimal_ValidationRule(value, cultureInfo, out d);
             if (result != ValidationResult.ValidResult)
             {
                 return result;
@@ -440,7 +440,7 @@ namespace PRIDALOR.LANLAVIK
                 return new ValidationResult(true, null);
             }
             decimal d;
-            var result = TeilmengeValidationRuleBase.decimal_ValidationRule(value, out d);
+            var result = TeilmengeValidationRuleBase.decimal_ValidationRule(value, cultureInfo, out d);
             if (result != ValidationResult.ValidResult)
             {
                 return result;

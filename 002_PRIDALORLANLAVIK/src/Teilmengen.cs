@@ -409,8 +409,13 @@ namespace PRIDALOR.LANLAVIK
             : base(that)
         {
             this.devis = that.devis;
-            // GleicherPreis is copied through its setter, so a true value averages the
-            // sub-quantity prices again. This reads the Teilmengen field as set by the base copy.
+            // The sub-quantities are copied and linked to this position first, so that
+            // GleicherPreis, copied through its setter, averages the copies' prices again.
+            if (that._Teilmengen != null)
+            {
+                this._Teilmengen = (ITeilmengen)that._Teilmengen.Clone();
+                foreach (ITeilmenge tm in this._Teilmengen.Liste) tm.Pos = this;
+            }
             this.GleicherPreis = that.GleicherPreis;
             if (that.Ausgabejahr != null)
             {
@@ -760,8 +765,9 @@ namespace PRIDALOR.LANLAVIK
         public DevisPosition CopyFrom(KatalogPosition kp)
         {
             // Copies kp into a new DevisPosition and keeps only this instance's devis marker. This
-            // position's other data is not carried over.
-            DevisPosition dpTemp = new DevisPosition(kp);
+            // position's other data is not carried over. A DevisPosition kp is copied with its
+            // sub-quantities.
+            DevisPosition dpTemp = (kp is DevisPosition) ? new DevisPosition((DevisPosition)kp) : new DevisPosition(kp);
             dpTemp.devis = this.devis;
             return dpTemp;
         }
