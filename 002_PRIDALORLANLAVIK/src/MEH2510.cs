@@ -23,6 +23,9 @@ namespace PRIDALOR.LANLAVIK
             StreamReader sr = new StreamReader(s, cp850);
             while ((l = sr.ReadLine()) != null)
             {
+                // Short lines are padded with spaces: an empty line matches no language, and a
+                // code without text gets an empty text.
+                l = l.PadRight(3);
                 //Einlesen der einzelnen Dateiabschnitte
                 ainMeinmGrppos = l.Substring(0, 1);
                 if (ainMeinmGrppos.Equals(this.Sprachcode))

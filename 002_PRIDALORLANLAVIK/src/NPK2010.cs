@@ -101,8 +101,6 @@ namespace PRIDALOR.LANLAVIK
                         string jahr = line.Substring(4, 2);
                         ((NPKKatalog)dok).Versionsjahr.Jahr2 = jahr;
                     }
-
-                    pos.Einheitspreis2 = Convert.ToDecimal(posnum);
                 }
                 else
                 {

@@ -40,8 +40,8 @@ namespace PRIDALOR.LANLAVIK
 
                 //AMMSatz erzeugen
                 ITextzeile amm = new Textzeile();  
-                // The fields are stored under the generic text-line slots: group position as
-                // VariableNr and unit as ZeileNr.
+                // Same layout as NPK2510: characters 12 and 13 are the variable, 14 and 15 the
+                // line number.
                 amm.VariableNr = ammMeinmGrppos;
                 amm.ZeileNr = ammMeinm;
                 amm.AlternativGruppe = ammKzAlternativ;
@@ -56,13 +56,10 @@ namespace PRIDALOR.LANLAVIK
                     //Die Position erzeugen
                     this.PrepareNewPosition(ref ammPreisNr, ref ammNextPreisNr, ref pos, ((NPKKatalog)dok).Anwendung);
 
-                    // The position's unit comes from the product-code field, and only the first
-                    // line of a group sets it.
+                    // The position's unit comes from characters 17 and 18, as in NPK2510, and only
+                    // the first line of a group sets it.
                     pos.Mengeneinheit = ammProdCode;
                     pos.Postext.AddTextzeile(amm);
-                    // The 12-character number is also taken as the price. A non-numeric value
-                    // throws a FormatException.
-                    pos.Einheitspreis2 = Convert.ToDecimal(ammPreisNr);
                 }
                 else
                 {

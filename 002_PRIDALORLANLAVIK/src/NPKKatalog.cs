@@ -94,13 +94,13 @@ namespace PRIDALOR.LANLAVIK
         /// <summary>
         /// Combines the chapter output entry with the first six characters of the first position.
         /// For example, a first position "123456010200" gives the number "123456". Returns null
-        /// when there are no positions.
+        /// when there are no positions or the chapter index is empty.
         /// </summary>
         public KatalogPosition KapitelVersion
         {
             get
             {
-                if (this.Positionen.Count > 0)
+                if (this.Positionen.Count > 0 && this.Kapitelverzeichnis.Count > 0)
                 {
                     KatalogPosition kapitelVersion = this.KapitelAusgabe;
                     KatalogPosition firstPosition = this.PositionenListe[0];
@@ -415,7 +415,12 @@ namespace PRIDALOR.LANLAVIK
             if (bLoginSuccess)
             {
                 data = katalog.DownloadSingleFile(DrareBex.PRIDALOR.CRBProdServer.TLanguage.Deutsch, sFilename, version, out sError);
-                katalog.Logout(out sError);
+                // A download error is kept; the logout error is reported only when the download
+                // succeeded.
+                string sLogoutError;
+                katalog.Logout(out sLogoutError);
+                if (sError == "")
+                    sError = sLogoutError;
             }
             return data;
         }
@@ -458,13 +463,14 @@ namespace PRIDALOR.LANLAVIK
                     string npkHPos = "000";
                     if (!string.IsNullOrEmpty(prdpos.mainPos))
                     {
-                        // String.Format is given a string here, not an integer.
-                        npkHPos = String.Format("{0:D3}", prdpos.mainPos);
+                        // The service sends the parts as text, so they are padded with zeros
+                        // like the numbers of the revision branch below: "7" gives "007".
+                        npkHPos = prdpos.mainPos.PadLeft(3, '0');
                     }
                     string npkUPos = "000";
                     if (!string.IsNullOrEmpty(prdpos.subPos))
                     {
-                        npkUPos = String.Format("{0:D3}", prdpos.subPos);
+                        npkUPos = prdpos.subPos.PadLeft(3, '0');
                     }
                     // The main and sub parts are appended to the chapter prefix to form the lookup
                     // key. Entries whose key matches no position are skipped by the null check
@@ -474,7 +480,7 @@ namespace PRIDALOR.LANLAVIK
                     string npkVar = "00";
                     if (!string.IsNullOrEmpty(prdpos.variable))
                     {
-                        npkVar = String.Format("{0:D2}", prdpos.variable);
+                        npkVar = prdpos.variable.PadLeft(2, '0');
                     }
 
                     KatalogPosition kpos = this.Positionen.GetPosition(positionsnummer);
@@ -755,7 +761,8 @@ namespace PRIDALOR.LANLAVIK
                     out errstr1);
                 download downloadData = null;
 
-                foreach (prd prdprod in this.prd_Produkte)
+                // A failed query returns null and adds no products.
+                foreach (prd prdprod in this.prd_Produkte ?? new prd[0])
                 {
                     PRDProdukt produkt = new PRDProdukt();
                     // A product that fails to copy is skipped together with its pictures.
@@ -787,7 +794,8 @@ namespace PRIDALOR.LANLAVIK
                 PRDDetail prdprod = kontextdatum as PRDDetail;
                 string errstr1;
                 this.prd_Detail = katalog.prd_getPRDDetail(this.d_sLicense, this.d_sCustomer, prdprod.Id, chapterNumString, version, strLanguage, out errstr1);
-                prdprod.CopyFrom(this.prd_Detail, true, true, true, true, true);
+                if (this.prd_Detail != null)
+                    prdprod.CopyFrom(this.prd_Detail, true, true, true, true, true);
 
                 #region =============================== FremdproduktePassendZu ===================================
                 // This is set after CopyFrom, so it holds regardless of what was copied.
@@ -895,7 +903,7 @@ namespace PRIDALOR.LANLAVIK
                     Positionsnummer posnum = new Positionsnummer(this, kontextdatum.npkHPosition, kontextdatum.npkUPosition);
                     // Numbers at chapter level or above take the chapter mark. Deeper numbers take
                     // the marks stored on the matching position and stay unset when no position
-                    // matches.
+                    // matches or it has no context data.
                     if (posnum.Level() <= ePosLevel.Kapitel)
                     {
                         rating.Kennzeichnung = this.EcoDevisKapitel.Mark;
@@ -903,7 +911,7 @@ namespace PRIDALOR.LANLAVIK
                     else
                     {
                         KatalogPosition katpos = this.Positionen.GetPosition(posnum);
-                        if (katpos != null)
+                        if (katpos != null && katpos.Kontextdaten != null)
                         {
                             rating.Kennzeichnung = katpos.Kontextdaten.getEcoDevisKennzeichnungenZuPosition();
                         }
@@ -950,7 +958,7 @@ namespace PRIDALOR.LANLAVIK
                         else
                         {
                             KatalogPosition katpos = this.Positionen.GetPosition(posnum);
-                            if (katpos != null)
+                            if (katpos != null && katpos.Kontextdaten != null)
                             {
                                 comparison.Kennzeichnung = katpos.Kontextdaten.getEcoDevisKennzeichnungenZuPosition();
                             }
@@ -1130,6 +1138,7 @@ namespace PRIDALOR.LANLAVIK
                         catch (Exception ex)
                         {
                             sErr = ex.Message;
+                            MessageBox.Show(sErr);
                         }
                     }
                     else

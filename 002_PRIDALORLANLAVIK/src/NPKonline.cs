@@ -239,14 +239,18 @@ namespace PRIDALOR.LANLAVIK
                                 // entryStart counts characters across the whole description. It is
                                 // reduced by each line's length plus one for the newline until it
                                 // falls within a line. For example, 25 with a first line of 20
-                                // characters becomes 4 on the second line. This changes the
+                                // characters becomes 4 on the second line. Once the line is found
+                                // it is set to 0, so no later line is marked. This changes the
                                 // downloaded variable object itself.
                                 if (variable.entryStart > 0)
                                 {
                                     if (variable.entryStart > strZeile.Length)
                                         variable.entryStart -= strZeile.Length + 1;
                                     else
+                                    {
                                         textzeile.BeginnEintrag = variable.entryStart.ToString("D2");
+                                        variable.entryStart = 0;
+                                    }
                                 }
                                 if( variable.group!=null )
                                     textzeile.AlternativGruppe = variable.group;

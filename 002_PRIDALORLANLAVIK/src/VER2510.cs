@@ -66,9 +66,9 @@ namespace PRIDALOR.LANLAVIK
                     if (reference != null)
                     {
                         // When the target key changes, the year collected for the previous chapter
-                        // is checked. The first collected year becomes the document year, and any
-                        // other year throws.
-                        if (nextVerz.Length > 0 && nextVerz.CompareTo(aisNextSlc) != 0)
+                        // is checked, if one was collected. The first collected year becomes the
+                        // document year, and any other year throws.
+                        if (nextVerz.Length > 0 && nextVerz.CompareTo(aisNextSlc) != 0 && aktuellerAusgjahr.Length > 0)
                         {
                             //neu hinzugekommenes Kapitel,
                             //das aktuelle Versionsjahr speichern
