@@ -24,10 +24,8 @@ namespace PRIDALOR.LANLAVIK
             set
             {
                 int iVal;
-                // Text that fails to parse becomes 0, so invalid input sets the year to
-                // "00"/"2000" instead of throwing.
-                int.TryParse( value, out iVal );
-                if ( iVal >= 0 && iVal <= 99 )
+                // Text that fails to parse, or null, throws like a value out of range.
+                if ( int.TryParse( value, out iVal ) && iVal >= 0 && iVal <= 99 )
                 {
                     // 0..79 -> 2000 ... 2079
                     // 80..99 -> 1980 ... 1999

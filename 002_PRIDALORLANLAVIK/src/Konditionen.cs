@@ -133,16 +133,21 @@ namespace PRIDALOR.LANLAVIK
         /// </summary>
         public int GetNextID()
         {
-            // Takes the ID of the last list entry plus one. After AddKondition the last entry is
-            // the one with the highest level. With an empty list the result is 1.
+            // Takes the highest ID in the list plus one, whatever order the list is sorted in.
+            // With an empty list the result is 1.
             int id;
             Kondition ko;
 
             id = 1;
             if (koListe.Count > 0)
             {
-                ko = (Kondition)koListe[koListe.Count - 1];
-                id = ko.ConditionID;
+                id = ((Kondition)koListe[0]).ConditionID;
+                for (int i = 1; i < koListe.Count; i++)
+                {
+                    ko = (Kondition)koListe[i];
+                    if (ko.ConditionID > id)
+                        id = ko.ConditionID;
+                }
                 if (id < Int32.MaxValue)
                 {
                     id = id + 1;
@@ -423,15 +428,12 @@ namespace PRIDALOR.LANLAVIK
                     totalnetto_unverrechnet = totalbruttoList_unverrechnet[CountKonditionen - 1];
                     totalnetto_verrechnet = totalbruttoList_verrechnet[CountKonditionen - 1];
                 }
+                ok = true;
             }
             catch (Exception ex)
             {
                 string s = ex.Message;
                 ok = false;
-            }
-            finally
-            {
-                ok = true;
             }
             return ok;
         }

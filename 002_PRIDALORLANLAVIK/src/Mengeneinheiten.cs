@@ -120,8 +120,9 @@ namespace PRIDALOR.LANLAVIK
         /// <returns>Mengeneinheit or null.</returns>
         public IMengeneinheit GetMengeneinheitXML( string kuerzelXML )
         {
-            // Throws for an unknown XML code, although the summary promises null.
-            return mehListeXML[ kuerzelXML ];
+            IMengeneinheit meh;
+            mehListeXML.TryGetValue( kuerzelXML, out meh );
+            return meh;
         }
 
         /// <summary>

@@ -140,12 +140,16 @@ namespace PRIDALOR.LANLAVIK
 
         /// <summary>
         /// Forwards a change of the sub-quantities of a position to the UpdateNotification
-        /// subscribers. It throws NullReferenceException when nobody has subscribed.
+        /// subscribers. Without a subscriber there is nothing to forward and the result is true.
         /// </summary>
         public bool UpdatePosition_Teilmengen(IPosition pos, string property)
         {
             // Meldung weiterleiten
-            return UpdateNotification(pos, property);
+            if (UpdateNotification != null)
+            {
+                return UpdateNotification(pos, property);
+            }
+            return true;
         }
 
         /// <summary>
@@ -411,7 +415,8 @@ namespace PRIDALOR.LANLAVIK
             // remove all
             foreach (TPosition pos in loeschen)
             {
-                RemovePosition(pos.Posnum);
+                if (!RemovePosition(pos.Posnum))
+                    ret = false;
             }
 
             // enable notifications for removal

@@ -61,12 +61,13 @@ namespace PRIDALOR.LANLAVIK
 
                     ePosLevel level = Level();
                     // From Hauptposition onward the number has a tail after character 6, so the
-                    // three-digit position and the sub-part are printed, e.g. "123" or "123.045".
+                    // three-digit position and the sub-part are printed, e.g. "123" or "123.045";
+                    // a missing or "000" sub-part prints the position alone.
                     if (level >= ePosLevel.Hauptposition)
                     {
                         string pPP = posnum.Substring(6, 3);
                         string x = posnum.Substring(9);
-                        if (x == "000")
+                        if (x == "000" || x == "")
                         {
                             return pPP;
                         }
@@ -764,7 +765,7 @@ namespace PRIDALOR.LANLAVIK
             {
                 // Under a section-level comparison, a non-zero third digit marks a main position,
                 // which is rejected.
-                if (posSrc[2] == '0') // ist die zielposition hauptpos?
+                if (posSrc[2] != '0') // ist die zielposition hauptpos?
                     return false;
             }
             else

@@ -842,11 +842,10 @@ namespace PRIDALOR.LANLAVIK
 						}
 						else
 						{
-							iAt = intAt-1;
+							// A start past the end of Text shows the whole line as fixed text.
+							iAt = Math.Min(intAt-1, tz.Text.Length);
 						}
 
-						// Substring throws if BeginnEintrag points more than one character past
-						// the end of Text. For a 10-character line the largest usable value is 11.
 						string text1 = tz.Text.Substring(0,iAt);
 
 						Span sp2 = new Span();
