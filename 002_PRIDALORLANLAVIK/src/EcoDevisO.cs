@@ -363,10 +363,17 @@ namespace PRIDALOR.LANLAVIK
         public EcoDevis(EcoDevis that)
             : base(that)
         {
-            // Only Mark and EcoText are copied. Type, descriptions, note, Funktionseinheit,
-            // Bemerkungen, Rating and Comparisons start empty in the copy.
+            Type = that.Type;
             Mark = that.Mark;
+            ShortDescription = that.ShortDescription;
             EcoText = that.EcoText;
+            Note = that.Note;
+            Funktionseinheit = that.Funktionseinheit;
+            Bemerkungen = that.Bemerkungen;
+            // The criteria are copied into new lists, so clearing or filling the copy's lists
+            // leaves the original's alone.
+            Rating = new List<EcoDevisKriterien>(that.Rating);
+            Comparisons = new List<EcoDevisKriterien>(that.Comparisons);
         }
 
         /// <summary>
@@ -375,7 +382,6 @@ namespace PRIDALOR.LANLAVIK
         /// <returns>Die geklonten Eco-Devis-Daten.</returns>
         public EcoDevis Clone()
         {
-            // Has the same partial-copy scope as the copy constructor.
             EcoDevis ecoDevisClone = new EcoDevis(this);
             return ecoDevisClone;
         }

@@ -471,10 +471,10 @@ namespace PRIDALOR.LANLAVIK
                     EcoDevis eco = kvPair.Value as EcoDevis;
                     if (eco != null)
                     {
-                        // This is a substring match on the whole key, not an exact varnr, so varnr
-                        // "1" also matches "ee12". When several entries match, the last one in
+                        // The key is built as in setEcoDevisZuVariable, so only entries of this
+                        // varnr match. When several marks exist for it, the last one in
                         // enumeration order wins.
-                        if (kvPair.Key.Contains(varnr))
+                        if (kvPair.Key == "e" + eco.Mark + varnr)
                         {
                             ecoText = eco.EcoText;
                         }

@@ -34,12 +34,13 @@ namespace PRIDALOR.LANLAVIK
                 if ( ( zeichnung.mimeType == "image/tiff" ) || ( zeichnung.mimeType == "image/jpg" ) )
                 {
                     srcImage = Image.FromStream( stream );
+
+                    // The source image needs its stream open until it is copied; the new Bitmap is
+                    // no longer tied to the stream, so both can be released afterwards.
+                    Bitmap rotateBitmap = new Bitmap( srcImage );
+                    srcImage.Dispose();
                     stream.Close();
                     stream.Dispose();
-
-                    // Copying into a new Bitmap gives an image no longer tied to the source stream
-                    // closed just above.
-                    Bitmap rotateBitmap = new Bitmap( srcImage );
 
                     // Convierto el bitmap en un flujo de memoria
                     MemoryStream ms = new MemoryStream();

@@ -1,5 +1,6 @@
 using DrareBex.PRIDALOR.CRBLizServer;
 using DrareBex.PRIDALOR.CRBProdServer;
+using PRIDALOR.CRBService;
 using System;
 
 namespace PRIDALOR.LANLAVIK
@@ -19,13 +20,19 @@ namespace PRIDALOR.LANLAVIK
         }
         /// <summary>
         /// Logout has to come before Close, because once the partner client is closed it can no
-        /// longer send the call.
+        /// longer send the call. Both clients are closed even when the logout throws.
         /// </summary>
         public void Close()
         {
-            ps.logout();
-            ps.Close();
-            ls.Close();
+            try
+            {
+                ps.logout();
+            }
+            finally
+            {
+                WebServAccessor.CloseOrAbort(ps);
+                WebServAccessor.CloseOrAbort(ls);
+            }
         }
 
         /// <summary>

@@ -86,6 +86,42 @@ namespace LanlavikTests
         }
 
         [Fact]
+        public void EcoText_IsTheOneOfTheRequestedVariable_NotOfAVariableWhoseNumberContainsIt()
+        {
+            var kd = new KontextdatenZuPosition();
+            kd.setEcoDevisZuVariable("1", "E", Eco(1, "E", "Variable 1"));
+            kd.setEcoDevisZuVariable("12", "E", Eco(12, "E", "Variable 12"));
+
+            Assert.Equal("Variable 1", kd.getEcoTextZuVariable("1"));
+            Assert.Equal("Variable 12", kd.getEcoTextZuVariable("12"));
+            Assert.Equal("", kd.getEcoTextZuVariable("2"));
+        }
+
+        [Fact]
+        public void EcoDevis_CloneAndCopy_KeepEveryField_AndOwnTheirLists()
+        {
+            EcoDevis eco = Eco(3, "E", "Holz aus der Region");
+            eco.Type = "T"; eco.ShortDescription = "kurz"; eco.Note = "Hinweis";
+            eco.Funktionseinheit = "m2"; eco.Bemerkungen = "Bemerkung";
+            eco.Rating.Add(new EcoDevisKriterien { Material = "Holz" });
+            eco.Comparisons.Add(new EcoDevisKriterien { Material = "Beton" });
+
+            foreach (EcoDevis kopie in new[] { eco.Clone(), new EcoDevis(eco) })
+            {
+                Assert.Equal(new object[] { 3, "T", "E", "kurz", "Holz aus der Region", "Hinweis", "m2", "Bemerkung" },
+                    new object[] { kopie.npkVariable, kopie.Type, kopie.Mark, kopie.ShortDescription, kopie.EcoText,
+                        kopie.Note, kopie.Funktionseinheit, kopie.Bemerkungen });
+                Assert.Equal(new[] { "Holz" }, kopie.Rating.Select(k => k.Material));
+                Assert.Equal(new[] { "Beton" }, kopie.Comparisons.Select(k => k.Material));
+                // NPKKatalog clears and refills the lists in place.
+                kopie.Rating.Clear();
+                kopie.Comparisons.Clear();
+                Assert.Single(eco.Rating);
+                Assert.Single(eco.Comparisons);
+            }
+        }
+
+        [Fact]
         public void PRDEntryAndDetail_ShareTheVariableKey_AndRemoveDropsIt()
         {
             var kd = new KontextdatenZuPosition();

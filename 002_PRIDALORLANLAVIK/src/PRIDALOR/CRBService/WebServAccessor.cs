@@ -187,15 +187,34 @@ namespace PRIDALOR.CRBService
         {
             if(d_prodSvc != null)
             {
-                d_prodSvc.Close();
+                CloseOrAbort(d_prodSvc);
             }
             if(d_licSvc != null)
             {
-                d_licSvc.Close();
+                CloseOrAbort(d_licSvc);
             }
             if(d_prdSvc != null)
             {
-                d_prdSvc.Close();
+                CloseOrAbort(d_prdSvc);
+            }
+        }
+
+        /// *********************************************************************
+        internal static void CloseOrAbort(ICommunicationObject client)
+        /// *********************************************************************
+        {
+            // A faulted client cannot be closed, and Close can fail on a broken channel; Abort
+            // releases the client without throwing, so the remaining clients are still closed.
+            try
+            {
+                if(client.State == CommunicationState.Faulted)
+                    client.Abort();
+                else
+                    client.Close();
+            }
+            catch(Exception)
+            {
+                client.Abort();
             }
         }
 
