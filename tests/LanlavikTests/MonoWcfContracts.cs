@@ -10,7 +10,7 @@ namespace LanlavikTests
     /// the endpoint's contract name up as a type, scanning every loaded assembly's types for a
     /// matching ServiceContract ConfigurationName. PRIDALOR.LANLAVIK's types cannot all load here
     /// (some derive from WPF types), so the scan throws, and afterwards never finds the contracts.
-    /// Register puts the 002 contract types into the cache that scan fills. Does nothing off Mono.
+    /// Register puts the PRIDALOR.LANLAVIK contract types into the cache that scan fills. Does nothing off Mono.
     /// </summary>
     internal static class MonoWcfContracts
     {
