@@ -36,9 +36,7 @@ namespace elrevan.lb.Parser.Base
 
         public override string ToString()
         {
-            string s = "";
-            s += (char)mChar;
-            return s;
+            return ((char)mChar).ToString();
         } // toString()
 
         public override bool equals(object obj)

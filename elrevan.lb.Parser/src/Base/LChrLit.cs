@@ -19,8 +19,7 @@ namespace elrevan.lb.Parser.Base
         {
             // i.get() reads the start of the match, because run builds the commit input from the
             // original position.
-            LChrElem _elem = new LChrElem(i.get());
-            mS.push(_elem);
+            mS.push(new LChrElem(i.get()));
             return true;
         } // LAction::commit()
     }
@@ -61,43 +60,35 @@ namespace elrevan.lb.Parser.Base
         /// </summary>
         public static LParser getSeq(LParser l, int r)
         {
-            LParser sp = new LChrLit(r);
-            return LSeqParser.get(l,sp);
+            return LSeqParser.get(l,new LChrLit(r));
         }
         public static LParser getSeq(LSeqParser l, int r)
         {
-            LParser sp = new LChrLit(r);
-            return LSeqParser.get(l,sp);
+            return LSeqParser.get(l,new LChrLit(r));
         }
         public static LParser getSeq(int l, LParser r)
         {
-            LParser sp = new LChrLit(l);
-            return LSeqParser.get(sp,r);
+            return LSeqParser.get(new LChrLit(l),r);
         }
         public static LParser getSeq(int l, LSeqParser r)
         {
-            LParser sp = new LChrLit(l);
-            return LSeqParser.get(sp,r);
+            return LSeqParser.get(new LChrLit(l),r);
         }
         public static LParser getAlt(LParser l, int r)
         {
-            LParser sp = new LChrLit(r);
-            return LAltParser.get(l,sp);
+            return LAltParser.get(l,new LChrLit(r));
         }
         public static LParser getAlt(int l, LParser r)
         {
-            LParser sp = new LChrLit(l);
-            return LAltParser.get(sp,r);
+            return LAltParser.get(new LChrLit(l),r);
         }
         public static LParser getDiff(LParser l, int r)
         {
-            LParser sp = new LChrLit(r);
-            return LDiffParser.get(l,sp);
+            return LDiffParser.get(l,new LChrLit(r));
         }
         public static LParser getDiff(int l, LParser r)
         {
-            LParser sp = new LChrLit(l);
-            return LDiffParser.get(sp,r);
+            return LDiffParser.get(new LChrLit(l),r);
         }
     } // class LChrLit
 }

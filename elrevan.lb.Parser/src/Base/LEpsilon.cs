@@ -7,16 +7,16 @@ namespace elrevan.lb.Parser.Base
     /// </summary>
     public class LEpsilon : LParser
     {
-        bool mTrue;
+        bool mAccept;
 
-        public LEpsilon(bool t)
+        public LEpsilon(bool accept)
         {
-            mTrue = t;
+            mAccept = accept;
         } // construct
 
         public override bool parse(LParserIO i)
         {
-            return mTrue;
+            return mAccept;
         } // LEpsilon::parse();
     } // class LEpsilon
 }

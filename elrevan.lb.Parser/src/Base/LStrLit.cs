@@ -37,21 +37,21 @@ namespace elrevan.lb.Parser.Base
     /// </summary>
     public class LStrLit: LParser
     {
-        int mPSiz = 0;
-        LChrLit[] mPStr = null;
+        int mLength = 0;
+        LChrLit[] mChrLits = null;
 
         //--------------
         // construct
         //--------------
         public LStrLit(LParserInputString s)
         {
-			mPSiz = s.size();
-            mPStr = new LChrLit[mPSiz];
-            for (int i=0; i < mPSiz; i++) {
-                mPStr[i] = new LChrLit(s.get(i));
+			mLength = s.size();
+            mChrLits = new LChrLit[mLength];
+            for (int i=0; i < mLength; i++) {
+                mChrLits[i] = new LChrLit(s.get(i));
                 // Without this, a later setSkipper call could let whitespace slip in between the
                 // letters of the literal.
-                mPStr[i].setSkipper(null); // --> we don't want to skip any input
+                mChrLits[i].setSkipper(null); // --> we don't want to skip any input
             }
             setAction(new LStrAction());
         } // construct
@@ -62,8 +62,8 @@ namespace elrevan.lb.Parser.Base
         /// </summary>
         public override bool parse(LParserIO i)
         {
-			for (int n=0; n<mPSiz; n++) {
-				if (!mPStr[n].run(i))
+			for (int n=0; n<mLength; n++) {
+				if (!mChrLits[n].run(i))
 					return (false);
 			}
 		    return true;
@@ -71,9 +71,7 @@ namespace elrevan.lb.Parser.Base
 
         public static LStrLit get(string s)
         {
-            LParserInputString ins = new LParserInputString(s);
-            LStrLit ps = new LStrLit(ins);
-            return ps;
+            return new LStrLit(new LParserInputString(s));
         }
 
         /// <summary>
@@ -82,43 +80,35 @@ namespace elrevan.lb.Parser.Base
         /// </summary>
         public static LParser getSeq(LParser l, LParserInputString r)
         {
-            LParser sp = new LStrLit(r);
-            return LSeqParser.get(l,sp);
+            return LSeqParser.get(l,new LStrLit(r));
         }
         public static LParser getSeq(LSeqParser l, LParserInputString r)
         {
-            LParser sp = new LStrLit(r);
-            return LSeqParser.get(l,sp);
+            return LSeqParser.get(l,new LStrLit(r));
         }
         public static LParser getSeq(LParserInputString l, LParser r)
         {
-            LParser sp = new LStrLit(l);
-            return LSeqParser.get(sp,r);
+            return LSeqParser.get(new LStrLit(l),r);
         }
         public static LParser getSeq(LParserInputString l, LSeqParser r)
         {
-            LParser sp = new LStrLit(l);
-            return LSeqParser.get(sp,r);
+            return LSeqParser.get(new LStrLit(l),r);
         }
         public static LParser getAlt(LParser l, LParserInputString r)
         {
-            LParser sp = new LStrLit(r);
-            return LAltParser.get(l,sp);
+            return LAltParser.get(l,new LStrLit(r));
         }
         public static LParser getAlt(LParserInputString l, LParser r)
         {
-            LParser sp = new LStrLit(l);
-            return LAltParser.get(sp,r);
+            return LAltParser.get(new LStrLit(l),r);
         }
         public static LParser getDiff(LParser l, LParserInputString r)
         {
-            LParser sp = new LStrLit(r);
-            return LDiffParser.get(l,sp);
+            return LDiffParser.get(l,new LStrLit(r));
         }
         public static LParser getDiff(LParserInputString l, LParser r)
         {
-            LParser sp = new LStrLit(l);
-            return LDiffParser.get(sp,r);
+            return LDiffParser.get(new LStrLit(l),r);
         }
     } // class LStrLit
 }

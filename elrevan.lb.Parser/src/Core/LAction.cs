@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using elrevan.lb.Parser.Core;
 
 namespace elrevan.lb.Parser.Core
 {

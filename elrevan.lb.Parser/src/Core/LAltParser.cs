@@ -1,5 +1,3 @@
-using elrevan.lb.Parser.Core;
-
 namespace elrevan.lb.Parser.Core
 {
     /// <summary>
@@ -45,8 +43,7 @@ namespace elrevan.lb.Parser.Core
 
         public static LParser get(LParser l ,LParser r)
         {
-            LAltParser n = new LAltParser(l,r);
-            return n;
+            return new LAltParser(l,r);
         }
     } // class LAltParser
 

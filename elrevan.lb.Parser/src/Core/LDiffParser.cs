@@ -1,5 +1,3 @@
-using elrevan.lb.Parser.Core;
-
 namespace elrevan.lb.Parser.Core
 {
     /// <summary>
@@ -63,9 +61,7 @@ namespace elrevan.lb.Parser.Core
 
         public static LParser get(LParser l ,LParser r)
         {
-            LDiffParser n = new LDiffParser(l,r);
-            return n;
-
+            return new LDiffParser(l,r);
         }
     } // class LDiffParser
 } // namespace elrevan.lb.Parser.Core

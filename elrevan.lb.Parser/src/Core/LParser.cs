@@ -1,5 +1,3 @@
-using elrevan.lb.Parser.Core;
-
 namespace elrevan.lb.Parser.Core
 {
     /// <summary>
@@ -80,16 +78,16 @@ namespace elrevan.lb.Parser.Core
                 // The commit sees the original buffer and start plus the end position reached by
                 // this match.
                 LParserIO _output = new LParserIO(i.b(),i.a(),_input.a(),i.s());
-                bool _rcC = false;
+                bool rcCommit = false;
                 if (mAction != null)
                 {
-                    _rcC = mAction._Commit(_output);
+                    rcCommit = mAction._Commit(_output);
                 }
                 else
                 {
-                    _rcC = mDefaultAction._Commit(_output);
+                    rcCommit = mDefaultAction._Commit(_output);
                 }
-                if( _rcC == true )
+                if( rcCommit == true )
                 {
                     // The input advances only when both the parse and the commit succeed.
                     i.copy(_input);

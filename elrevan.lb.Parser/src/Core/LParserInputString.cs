@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using elrevan.lb.Parser.Core;
 
 namespace elrevan.lb.Parser.Core
 {

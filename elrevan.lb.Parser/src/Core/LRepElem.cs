@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using elrevan.lb.Parser.Core;
 
 namespace elrevan.lb.Parser.Core
 {

@@ -88,8 +88,7 @@ namespace elrevan.lb.Parser.Core
 
         public static LParser getRep(LParser r, int m, int n)
         {
-            LRepParser p = new LRepParser(r, m, n);
-            return p;
+            return new LRepParser(r, m, n);
         }
 
         /// <summary>
@@ -97,8 +96,7 @@ namespace elrevan.lb.Parser.Core
         /// </summary>
         public static LParser getCond(LParser r)
         {
-            LRepParser p = new LRepParser(r, 0, 1);
-            return p;
+            return new LRepParser(r, 0, 1);
         }
     }
 }

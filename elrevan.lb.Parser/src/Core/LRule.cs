@@ -1,5 +1,3 @@
-using elrevan.lb.Parser.Core;
-
 namespace elrevan.lb.Parser.Core
 {
     /// <summary>
@@ -51,14 +49,14 @@ namespace elrevan.lb.Parser.Core
         /// </summary>
         public LParser setParser( LParser x )
         {
-            LParser _tmp = mParser;
+            LParser previous = mParser;
             mParser = x;
 
             if( mSkipperEstablished && mParser != null )
             {
                 mParser.setSkipper(getSkipper());
             }
-            return _tmp;
+            return previous;
         }
 
         override public void setAction( LAction action )

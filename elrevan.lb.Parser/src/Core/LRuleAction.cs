@@ -1,5 +1,3 @@
-using elrevan.lb.Parser.Core;
-
 namespace elrevan.lb.Parser.Core
 {
     /// <summary>

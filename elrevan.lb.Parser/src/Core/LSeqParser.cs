@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using elrevan.lb.Parser.Core;
 
 namespace elrevan.lb.Parser.Core
 {
@@ -145,8 +144,7 @@ namespace elrevan.lb.Parser.Core
         public static LSeqParser get(LParser l, LParser r)
         {
             if (r is LSeqParser) return get(l, (LSeqParser)r);
-            LSeqParser n = new LSeqParser(l,r);
-            return n;
+            return new LSeqParser(l,r);
         }
         /// <summary>
         /// Changes r in place and returns it, so r must not be reused elsewhere as a separate

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using elrevan.lb.Parser.Core;
 
 namespace elrevan.lb.Parser.Core
 {
@@ -11,8 +10,8 @@ namespace elrevan.lb.Parser.Core
     public class LStack
     {
         int mPos;
-        int mMaxCount;
-        int mCount;
+        int mMaxPos;
+        int mCurPos;
         object mGlobal;
 
         List<LStackElem> mBuf = new List<LStackElem>();
@@ -99,21 +98,21 @@ namespace elrevan.lb.Parser.Core
         /// </summary>
         public void setPos( int pos, int val )
         {
-            mCount = pos;
-            if( mMaxCount < pos )
+            mCurPos = pos;
+            if( mMaxPos < pos )
             {
-                mMaxCount = pos;
+                mMaxPos = pos;
             }
         }
 
         public int getMaxPos()
         {
-            return mMaxCount;
+            return mMaxPos;
         }
 
         public int getCurPos()
         {
-            return mCount;
+            return mCurPos;
         }
 
         public void setGlobal( object glob )
