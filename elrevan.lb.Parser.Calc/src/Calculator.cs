@@ -13,8 +13,7 @@ namespace elrevan.lb.Parser.Calc
 		// Clone()
 		public Calculator Clone()
 		{
-			Calculator c = new Calculator(this);
-			return c;
+			return new Calculator(this);
 		} // clone()
 		
 		// parse()

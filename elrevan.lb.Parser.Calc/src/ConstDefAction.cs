@@ -32,8 +32,7 @@ namespace elrevan.lb.Parser.Calc
             // Only a value already reduced to a float is accepted; anything else leaves the stack
             // untouched and reports a missing rule.
             if (ts.isA("float")) {
-                FloatElem floatElem = (FloatElem)ts;
-                cd.setResult(floatElem);
+                cd.setResult((FloatElem)ts);
                 calc.addConstDef(cd);
             } else {
                 calc.setErrMsg("Konstante '" + sName + "' ohne gültige die Regel");

@@ -101,7 +101,7 @@ namespace elrevan.lb.Parser.Calc
                     double divisor = Math.Tan(resFloat.mValue);
                     // A tangent within Double.Epsilon of zero fails without setting an error text.
                     if (Math.Abs(divisor) <= Double.Epsilon) return false;
-                    resFloat.mValue = 1/Math.Tan(resFloat.mValue);
+                    resFloat.mValue = 1/divisor;
                     mS.pop();
                     mS.push(resFloat);
 

@@ -44,7 +44,7 @@ namespace elrevan.lb.Parser.Calc
 
             LParserIO io = new LParserIO(ibuf, s);
             LGeneratedParser p = new LGeneratedParser();
-            p.setAction(new topAction());
+            p.setAction(new TopAction());
 
             // Both branches gather the same data, so position fields are filled on failure too.
             if (p.run(io)) {
@@ -94,10 +94,10 @@ namespace elrevan.lb.Parser.Calc
             }
         } // run()
 
-        private class topAction : LAction
+        private class TopAction : LAction
         {
             public override bool Commit(LParserIO i) { return true; }
-        } // class topAction
+        } // class TopAction
 
     } // class LCalcParser
 } // namespace

@@ -194,7 +194,7 @@ namespace elrevan.lb.Parser.Calc {
 	    // SYNTAX is a sequence of the calculator result and the skipper output; only the first
 	    // element is kept on the stack.
 	    LSeqElem se=(LSeqElem)mS.pop();
-	    LStackElem e=se.@get(0);
+	    LStackElem e=se.get(0);
 	    mS.push(e);
 	    return true;
 	  }
@@ -205,13 +205,13 @@ namespace elrevan.lb.Parser.Calc {
 	    LStrElem strElem=new LStrElem();
 	    if (e.isA("seq")) {
 	      LSeqElem elem=(LSeqElem)e;
-	      if (elem.@get(0).isA("char")) { LChrElem ce=(LChrElem)elem.@get(0); strElem.mStr.addLast(ce.mChar); }
-	      if (elem.@get(1).isA("rep")) {
-	        LRepElem repce=(LRepElem)elem.@get(1);
+	      if (elem.get(0).isA("char")) { LChrElem ce=(LChrElem)elem.get(0); strElem.mStr.addLast(ce.mChar); }
+	      if (elem.get(1).isA("rep")) {
+	        LRepElem repce=(LRepElem)elem.get(1);
 	        // The first character is always a letter and the rest come from the repetition, so
 	        // "x_2" collects 'x' then '_' and '2'.
-	        for (int j=repce.size(), jt=0; elem.@get(1).isA("rep")&&jt<j; jt++) {
-	          LChrElem ce=(LChrElem)repce.@get(jt);
+	        for (int j=repce.size(), jt=0; elem.get(1).isA("rep")&&jt<j; jt++) {
+	          LChrElem ce=(LChrElem)repce.get(jt);
 	          strElem.mStr.addLast(ce.mChar);
 	        }
 	      }
@@ -232,7 +232,7 @@ namespace elrevan.lb.Parser.Calc {
 	      int jt;
 	      LChrElem ce;
 	      for (jt=0; jt<j; jt++) {
-	        ce=(LChrElem)elem.@get(jt);
+	        ce=(LChrElem)elem.get(jt);
 	        str.mStr.addLast(ce.mChar);
 	      }
 	      string num=str.mStr.ToString();
@@ -259,10 +259,10 @@ namespace elrevan.lb.Parser.Calc {
 	      if (elem.size()==2) {
 		// The sign repetition is at index 0 and the digits at index 1, already turned into an
 		// IntElem by PosZahlAction.
-		IntElem ie2=(IntElem)elem.@get(1);
-	        LRepElem elem1=(LRepElem)elem.@get(0);
+		IntElem ie2=(IntElem)elem.get(1);
+	        LRepElem elem1=(LRepElem)elem.get(0);
 	        if (elem1.size()>0) {
-	          LChrElem ce=(LChrElem)elem1.@get(0);
+	          LChrElem ce=(LChrElem)elem1.get(0);
 	          // Character code 45 is '-'; '+' leaves the value unchanged, and no sign means an
 	          // empty repetition.
 	          if (ce.mChar==45) { ie2.mValue=-ie2.mValue; }
@@ -284,19 +284,19 @@ namespace elrevan.lb.Parser.Calc {
 	      LSeqElem elem=(LSeqElem)e;
 	      // The integer part is always present; the fraction and exponent parts are optional
 	      // repetitions holding zero or one match.
-	      fe.mValue=((IntElem)elem.@get(0)).mValue;
-	      LRepElem elem1=(LRepElem)elem.@get(1);
-	      LRepElem elem2=(LRepElem)elem.@get(2);
+	      fe.mValue=((IntElem)elem.get(0)).mValue;
+	      LRepElem elem1=(LRepElem)elem.get(1);
+	      LRepElem elem2=(LRepElem)elem.get(2);
 	      if (elem1.size()>0) {
-	        LSeqElem elem1s=(LSeqElem)elem1.@get(0);
-	        IntElem ie=(IntElem)elem1s.@get(1);
+	        LSeqElem elem1s=(LSeqElem)elem1.get(0);
+	        IntElem ie=(IntElem)elem1s.get(1);
 	        // For "3.25" the integer 3 plus 25/10^2 gives 3.25, and the precision becomes 2.
 	        fe.mValue=fe.mValue+(ie.mValue/Math.Pow(10,ie.mDigits));
 	        fe.mPrec=ie.mDigits;
 	      }
 	      if (elem2.size()>0) {
-	        LSeqElem elem2s=(LSeqElem)elem2.@get(0);
-	        IntElem ie=(IntElem)elem2s.@get(1);
+	        LSeqElem elem2s=(LSeqElem)elem2.get(0);
+	        IntElem ie=(IntElem)elem2s.get(1);
 	        int scal=(int)ie.mValue;
 	        // An exponent such as "1.5e3" multiplies 1.5 by 10^3 to give 1500 and lowers the
 	        // precision from 1 to -2.

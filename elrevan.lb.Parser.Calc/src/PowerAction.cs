@@ -20,7 +20,7 @@ namespace elrevan.lb.Parser.Calc
                     LStackElem power = seqElem.get(1);
                     if (power.isA("float")) {
                         mS.pop();
-                        mS.push((FloatElem)power);
+                        mS.push(power);
                     } else return false;
                 } else return false;
 
