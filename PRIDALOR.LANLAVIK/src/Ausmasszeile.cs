@@ -47,7 +47,7 @@ namespace PRIDALOR.LANLAVIK
         {
             this._ZeileNr = zeilenr;
             this._Etappe = null;
-            this._Menge = new decimal(0);
+            this._Menge = 0m;
         }
 
         #endregion

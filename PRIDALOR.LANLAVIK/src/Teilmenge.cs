@@ -859,14 +859,14 @@ namespace PRIDALOR.LANLAVIK
                 if ("AFINR".Contains(value) == false) throw new ArgumentOutOfRangeException("Preisart", "Preistyp darf nur 'A', 'F', 'I', 'N' oder 'R' sein");
                 if (_Pos != null)
                 {
-                    IPosition pos = _Pos as IPosition;
+                    IPosition pos = _Pos;
                     if (pos != null)
                     {
                         INPKDevis devis = pos.Parent as INPKDevis;
                         if (devis != null)
                         {
-                            string s = devis.IsPreisArtValid(value, this._PreisArt);
-                            if (s != "") throw new ArgumentOutOfRangeException("Preisart", s);
+                            string sErr = devis.IsPreisArtValid(value, this._PreisArt);
+                            if (sErr != "") throw new ArgumentOutOfRangeException("Preisart", sErr);
                         }
                     }
                 }

@@ -12,14 +12,12 @@ namespace PRIDALOR.LANLAVIK
     {
         public static Teilmenge test()
         {
-            Teilmenge test = new Teilmenge();
-            return test;
+            return new Teilmenge();
         }
 
         public static Teilmenge test(Teilmenge that)
         {
-            Teilmenge test = new Teilmenge(that);
-            return test;
+            return new Teilmenge(that);
         }
 
         /// <summary>
@@ -29,8 +27,8 @@ namespace PRIDALOR.LANLAVIK
         {
             // TryParse uses the culture passed to Validate, which is the one the binding converts
             // with, so the accepted text is stored as the same number.
-            bool b = decimal.TryParse(value.ToString(), System.Globalization.NumberStyles.Number, cultureInfo, out d);
-            if (b)
+            bool bOk = decimal.TryParse(value.ToString(), System.Globalization.NumberStyles.Number, cultureInfo, out d);
+            if (bOk)
             {
                 return ValidationResult.ValidResult;
             }
@@ -44,8 +42,8 @@ namespace PRIDALOR.LANLAVIK
         {
             // Succeeds only for a string of exactly one character; empty input and longer input
             // both fail.
-            bool b = char.TryParse(value.ToString(), out c);
-            if (b)
+            bool bOk = char.TryParse(value.ToString(), out c);
+            if (bOk)
             {
                 return ValidationResult.ValidResult;
             }

@@ -605,8 +605,8 @@ namespace PRIDALOR.LANLAVIK
                 if (value && this.Teilmengen != null)
                 {
                     Teilmenge teilmenge;
-                    decimal gesamtPreisKV = (new decimal(0, 0, 0, false, 2));
-                    decimal? mittelPreisKV = new decimal?(0.00m);
+                    decimal gesamtPreisKV = 0.00m;
+                    decimal? mittelPreisKV = 0.00m;
                     char preisart = ' ';
                     char preisartSave = ' ';
                     int i;
@@ -842,17 +842,17 @@ namespace PRIDALOR.LANLAVIK
             bool isStart = false;
             // The totals are reset on each run. The invoicing totals are reset only when stages
             // are given, because they are summed only in that case.
-            Total.Betrag = new decimal(0, 0, 0, false, 2);
-            Total.vRG = new decimal?(new decimal(0, 0, 0, false, 2));
-            Total.MengenTotal = new decimal?(new decimal(0, 0, 0, false, 3));
+            Total.Betrag = 0.00m;
+            Total.vRG = 0.00m;
+            Total.MengenTotal = 0.000m;
             if (etappen != null)
             {
-                Total.MengenTotalUnverrechnet = new decimal(0, 0, 0, false, 3);
-                Total.MengenTotalVerrechnet = new decimal(0, 0, 0, false, 3);
-                Total.MengenTotalRechnung = new decimal(0, 0, 0, false, 3);
-                Total.BetragTotalUnverrechnet = new decimal(0, 0, 0, false, 2);
-                Total.BetragTotalVerrechnet = new decimal(0, 0, 0, false, 2);
-                Total.BetragTotalRechnung = new decimal(0, 0, 0, false, 2);
+                Total.MengenTotalUnverrechnet = 0.000m;
+                Total.MengenTotalVerrechnet = 0.000m;
+                Total.MengenTotalRechnung = 0.000m;
+                Total.BetragTotalUnverrechnet = 0.00m;
+                Total.BetragTotalVerrechnet = 0.00m;
+                Total.BetragTotalRechnung = 0.00m;
             }
             if (this._Teilmengen != null && this._Teilmengen.Liste.Count > 0)
             {

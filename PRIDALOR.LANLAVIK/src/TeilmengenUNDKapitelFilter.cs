@@ -51,8 +51,8 @@ namespace PRIDALOR.LANLAVIK
 
                 // The chapter is the first three characters of the position number, e.g. "211.101"
                 // gives "211". A number shorter than three characters makes Substring throw.
-                string s = posNum.Substring(0, 3);
-                if (d_sChapNumList.Contains(s)) bInChaptersFilter = true;
+                string sChapNum = posNum.Substring(0, 3);
+                if (d_sChapNumList.Contains(sChapNum)) bInChaptersFilter = true;
 
                 if (bInChaptersFilter)
                 {
@@ -218,25 +218,24 @@ namespace PRIDALOR.LANLAVIK
             string sRes = null;
 
             // Filter
-            List<string> l = GetChaptersInfoString(true);
-            if (l.Count > 0)
+            List<string> lCondensed = GetChaptersInfoString(true);
+            if (lCondensed.Count > 0)
             {
                 string s = "";
-                string ss = "";
+                string sJoined = "";
 
                 // eine Kapitelnummer, einer Zwischenüberschrift und/oder Devis-Überschrift einsetzen
-                if (l.Count == 1)
+                if (lCondensed.Count == 1)
                 {
-                    s = l.First();
+                    s = lCondensed.First();
                 }
 
                 // Liste aller Kapitel ohne Unterbaum
-                List<string> l2 = GetChaptersInfoString(false);
+                List<string> lAllChaps = GetChaptersInfoString(false);
 
                 bool bTooManyChapText = false;
-                int iMax = iDetailMax;
 
-                if (l2.Count > iMax)
+                if (lAllChaps.Count > iDetailMax)
                 {
                     bTooManyChapText = true;
                 }
@@ -248,19 +247,19 @@ namespace PRIDALOR.LANLAVIK
                 }
                 else
                 {
-                    foreach (string i_s in l2)
+                    foreach (string i_s in lAllChaps)
                     {
-                        if (!string.IsNullOrEmpty(ss))
+                        if (!string.IsNullOrEmpty(sJoined))
                         {
-                            ss += ", ";
+                            sJoined += ", ";
                         }
 
-                        ss += i_s;
+                        sJoined += i_s;
                     }
 
-                    ss += ".";
+                    sJoined += ".";
                     // sRes im else, da die Anzeige im Header, wenn nur Einträge der Ebene 1 ausgegeben werden, als "123." enden sollte (Trennpunkt)
-                    sRes = ss;
+                    sRes = sJoined;
                 }
             }
 
