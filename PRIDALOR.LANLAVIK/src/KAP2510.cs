@@ -17,7 +17,7 @@ namespace PRIDALOR.LANLAVIK
             string ksuchtitel12 = null;
             string ksuchtitel34 = null;
             string ksuchtitel45 = null;
-            string nextAisSlc = "";
+            string aisPosnumOld = "";
 
             if (dok is NPKKatalog)
             {
@@ -43,9 +43,8 @@ namespace PRIDALOR.LANLAVIK
                 //Einlesen der einzelnen Dateiabschnitte
                 aisSlc = l.Substring(0, 3);
                 aisSprach = l.Substring(3, 1);
-                // Although the name says next, this is the line's own 6-character key, which is
-                // used to group lines.
-                string aisNextSlc = l.Substring(0, 6);
+                // This is the line's own 6-character key, which is used to group lines.
+                string aisPosnum = l.Substring(0, 6);
 
                 bool isStichwort = false;
                 if (dok is NPKKatalog)
@@ -88,12 +87,12 @@ namespace PRIDALOR.LANLAVIK
 
                         // Only the first line for each key is used, and later lines with the same
                         // key are dropped.
-                        if (aisNextSlc != nextAisSlc)
+                        if (aisPosnum != aisPosnumOld)
                         {
                             if (dok is NPKKatalog)
                             {
                                 //Die Position erzeugen
-                                this.PrepareNewPosition(ref aisNextSlc, ref nextAisSlc, ref reference,
+                                this.PrepareNewPosition(ref aisPosnum, ref aisPosnumOld, ref reference,
                                     ((NPKKatalog)dok).Kapitelverzeichnis);
 
                                 // The same text-line instance is added to both the position text
@@ -111,7 +110,7 @@ namespace PRIDALOR.LANLAVIK
                             {
                                 if (dok is NPKVerzeichnis)
                                 {
-                                    this.PrepareNewPosition(ref aisNextSlc, ref nextAisSlc, ref reference2,
+                                    this.PrepareNewPosition(ref aisPosnum, ref aisPosnumOld, ref reference2,
                                         ((NPKVerzeichnis)dok).Kapitelverzeichnis);
 
                                     reference2.Postext.AddTextzeile(ais);
@@ -143,8 +142,7 @@ namespace PRIDALOR.LANLAVIK
                 if (reference != null)
                 {
                     ((NPKKatalog)dok).Kapitelverzeichnis.UpdatePosition(reference, null);
-                    NPKKatalog nko = (NPKKatalog)dok;
-                    nko.Traverse();
+                    ((NPKKatalog)dok).Traverse();
                 }
             }
             else

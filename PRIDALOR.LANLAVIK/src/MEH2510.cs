@@ -15,7 +15,7 @@ namespace PRIDALOR.LANLAVIK
         {
             string l;
 
-            string ainMeinmGrppos;
+            string ainSprach;
             string ainMeinm;
             string ainText;
 
@@ -27,8 +27,8 @@ namespace PRIDALOR.LANLAVIK
                 // code without text gets an empty text.
                 l = l.PadRight(3);
                 //Einlesen der einzelnen Dateiabschnitte
-                ainMeinmGrppos = l.Substring(0, 1);
-                if (ainMeinmGrppos.Equals(this.Sprachcode))
+                ainSprach = l.Substring(0, 1);
+                if (ainSprach.Equals(this.Sprachcode))
                 {
                     ainMeinm = l.Substring(1, 2);
                     ainText = l.Substring(3);

@@ -61,8 +61,8 @@ namespace PRIDALOR.LANLAVIK
             string posnumOld = "";
             string sprachcode, variable, zeilenNummer, altGruppe, unit, pubCode, beginnEintrag, titel;
             KatalogPosition pos = null;
-            Encoding l1 = Encoding.GetEncoding(850);
-            StreamReader sr = new StreamReader(s, l1);
+            Encoding cp850 = Encoding.GetEncoding(850);
+            StreamReader sr = new StreamReader(s, cp850);
             while ((line = sr.ReadLine()) != null)
             {
                 // Consecutive lines that share a position number belong to one position; a change
@@ -98,8 +98,7 @@ namespace PRIDALOR.LANLAVIK
                     // but only if none is set yet.
                     if (((NPKKatalog)dok).Versionsjahr.Jahr2.Length == 0)
                     {
-                        string jahr = line.Substring(4, 2);
-                        ((NPKKatalog)dok).Versionsjahr.Jahr2 = jahr;
+                        ((NPKKatalog)dok).Versionsjahr.Jahr2 = line.Substring(4, 2);
                     }
                 }
                 else
@@ -130,8 +129,8 @@ namespace PRIDALOR.LANLAVIK
             string variable, zeilenNummer, titel;
             KatalogPosition pos = null;
 
-            Encoding l1 = Encoding.GetEncoding(850);
-            StreamReader sr = new StreamReader(s, l1);
+            Encoding cp850 = Encoding.GetEncoding(850);
+            StreamReader sr = new StreamReader(s, cp850);
             while ((line = sr.ReadLine()) != null)
             {
                 posnum = line.Substring(0, 12);

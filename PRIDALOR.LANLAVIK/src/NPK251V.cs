@@ -10,10 +10,10 @@ namespace PRIDALOR.LANLAVIK
         {
             string l;
 
-            string ammMeinmGrppos;
-            string ammMeinm;
+            string ammVariableNr;
+            string ammZeileNr;
             string ammPreisNr;
-            string ammProdCode;
+            string ammMengeneinheit;
             string ammKzAlternativ;
             string ammPubCodeKzTheme;
             string ammBeginnEintrag;
@@ -29,10 +29,10 @@ namespace PRIDALOR.LANLAVIK
             {
                 //Einlesen der einzelnen Dateiabschnitte
                 ammPreisNr = l.Substring(0, 12);
-                ammMeinmGrppos = l.Substring(12, 2);
-                ammMeinm = l.Substring(14, 2);
+                ammVariableNr = l.Substring(12, 2);
+                ammZeileNr = l.Substring(14, 2);
                 ammKzAlternativ = l.Substring(16, 1);
-                ammProdCode = l.Substring(17, 2);
+                ammMengeneinheit = l.Substring(17, 2);
                 ammPubCodeKzTheme = l.Substring(19, 2);
                 ammBeginnEintrag = l.Substring(21, 2);
                 // Every line needs at least 23 characters or Substring throws.
@@ -42,8 +42,8 @@ namespace PRIDALOR.LANLAVIK
                 ITextzeile amm = new Textzeile();  
                 // Same layout as NPK2510: characters 12 and 13 are the variable, 14 and 15 the
                 // line number.
-                amm.VariableNr = ammMeinmGrppos;
-                amm.ZeileNr = ammMeinm;
+                amm.VariableNr = ammVariableNr;
+                amm.ZeileNr = ammZeileNr;
                 amm.AlternativGruppe = ammKzAlternativ;
                 amm.PubCode = ammPubCodeKzTheme;
                 amm.BeginnEintrag = ammBeginnEintrag;
@@ -58,7 +58,7 @@ namespace PRIDALOR.LANLAVIK
 
                     // The position's unit comes from characters 17 and 18, as in NPK2510, and only
                     // the first line of a group sets it.
-                    pos.Mengeneinheit = ammProdCode;
+                    pos.Mengeneinheit = ammMengeneinheit;
                     pos.Postext.AddTextzeile(amm);
                 }
                 else
@@ -71,8 +71,7 @@ namespace PRIDALOR.LANLAVIK
             if (pos != null)
             {
                 ((NPKKatalog)dok).Anwendung.UpdatePosition(pos, null);
-                NPKKatalog nka = (NPKKatalog)dok;
-                nka.Traverse();
+                ((NPKKatalog)dok).Traverse();
             }
         }
     }

@@ -13,7 +13,7 @@ namespace PRIDALOR.LANLAVIK
             string ailtestnr;
             string ailnextnr = "";
 
-            string ailposnr;
+            string ailvariablenr;
             string ailzeilenr;
             string ailalternativgruppe;
             string ailpubcode;
@@ -35,7 +35,7 @@ namespace PRIDALOR.LANLAVIK
             {
                 //Einlesen der einzelnen Dateiabschnitte
                 ailtestnr = l.Substring(0, 12);
-                ailposnr = l.Substring(12, 2);
+                ailvariablenr = l.Substring(12, 2);
                 ailzeilenr = l.Substring(14, 2);
                 ailalternativgruppe = "";
                 ailpubcode = "";
@@ -46,7 +46,7 @@ namespace PRIDALOR.LANLAVIK
 
                 //AIL-Satz erzeugen
                 ITextzeile ail = new Textzeile();
-                ail.VariableNr = ailposnr;
+                ail.VariableNr = ailvariablenr;
                 ail.ZeileNr = ailzeilenr;
                 ail.AlternativGruppe = ailalternativgruppe;
                 ail.PubCode = ailpubcode;

@@ -28,8 +28,7 @@ namespace PRIDALOR.LANLAVIK
             // cause a null reference.
             PropertyChangedEventHandler handler = this.PropertyChanged;
             if (handler != null) {
-                var e = new PropertyChangedEventArgs(propertyName);
-                handler(this, e); 
+                handler(this, new PropertyChangedEventArgs(propertyName)); 
             }
         }
 
@@ -84,8 +83,7 @@ namespace PRIDALOR.LANLAVIK
             {
                 if (this.Kapitelverzeichnis.Count > 0)
                 {
-                    KatalogPosition kapitelAusgabe = new KatalogPosition(this.Kapitelverzeichnis.GetPosition(this.Kapitelverzeichnis.Count - 1));
-                    return kapitelAusgabe;
+                    return new KatalogPosition(this.Kapitelverzeichnis.GetPosition(this.Kapitelverzeichnis.Count - 1));
                 }
                 return null;
             }
@@ -106,8 +104,7 @@ namespace PRIDALOR.LANLAVIK
                     KatalogPosition firstPosition = this.PositionenListe[0];
                     // Substring throws ArgumentOutOfRangeException when the first number is
                     // shorter than six characters.
-                    Positionsnummer posnumKV = new Positionsnummer(firstPosition.Posnum.Posnum.Substring(0, 6));
-                    kapitelVersion.Posnum = posnumKV;
+                    kapitelVersion.Posnum = new Positionsnummer(firstPosition.Posnum.Posnum.Substring(0, 6));
                     return kapitelVersion;
                 }
                 return null;
@@ -1380,9 +1377,9 @@ namespace PRIDALOR.LANLAVIK
                 KatalogPosition kpos2 = other.PositionenListe[0];
                 if (kpos1 != null && kpos2 != null)
                 {
-                    string num1 = NPKKatalog.GetPosNumPartID(kpos1.Posnum);
-                    string num2 = NPKKatalog.GetPosNumPartID(kpos2.Posnum);
-                    if (num1.CompareTo(num2) == 0)
+                    string sKapitelID1 = NPKKatalog.GetPosNumPartID(kpos1.Posnum);
+                    string sKapitelID2 = NPKKatalog.GetPosNumPartID(kpos2.Posnum);
+                    if (sKapitelID1.CompareTo(sKapitelID2) == 0)
                     {
                         return true;
                     }

@@ -338,15 +338,15 @@ namespace PRIDALOR.LANLAVIK
                         pos.Einheitspreis3 = Convert.ToDecimal(((NPKSubposition)node).price3);
 
                     // Ist der Abschnitt vorher schon eingetragen worden, muss wieder Textpositionsast = false gesetzt werden
-                    IPositionsnummer p1 = pos.Posnum.ToLevel(ePosLevel.Abschnitt, '0');
-                    KatalogPosition posAbschnitt = npk.Positionen.GetPosition(p1);
+                    IPositionsnummer posnumAbschnitt = pos.Posnum.ToLevel(ePosLevel.Abschnitt, '0');
+                    KatalogPosition posAbschnitt = npk.Positionen.GetPosition(posnumAbschnitt);
                     if (posAbschnitt != null)
                     {
                         if (posAbschnitt.Textpositionsast)
                             posAbschnitt.Textpositionsast = false;
                     }
-                    IPositionsnummer p2 = pos.Posnum.ToLevel(ePosLevel.Unterabschnitt, '0');
-                    KatalogPosition posUnterabschnitt = npk.Positionen.GetPosition(p2);
+                    IPositionsnummer posnumUnterabschnitt = pos.Posnum.ToLevel(ePosLevel.Unterabschnitt, '0');
+                    KatalogPosition posUnterabschnitt = npk.Positionen.GetPosition(posnumUnterabschnitt);
                     if (posUnterabschnitt != null)
                     {
                         if (posUnterabschnitt.Textpositionsast)

@@ -20,7 +20,7 @@ namespace PRIDALOR.LANLAVIK
                 // For a catalogue this builds the 6-character key to look for. For example,
                 // chapter "241", language "D" and year "15" give "241D15". For a directory the key
                 // stays empty.
-                nextAisSlc = this.Kapitel.ToString().Substring(0, 3) + this.Sprachcode.ToString().Substring(0, 1) +
+                nextAisSlc = this.Kapitel.ToString().Substring(0, 3) + this.Sprachcode.Substring(0, 1) +
                                  ((NPKKatalog)dok).Versionsjahr.Jahr2;
             }
 
