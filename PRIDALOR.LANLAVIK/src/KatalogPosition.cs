@@ -274,9 +274,7 @@ namespace PRIDALOR.LANLAVIK
 		/// </summary>
 		public override string ToString()
 		{
-			String temp = this.Posnum.ToString();
-			String temp1 = this.Postext.ToString();
-			return temp + "\n" + temp1 + "\n" + "[" + this.Mengeneinheit + "]\n";
+			return this.Posnum.ToString() + "\n" + this.Postext.ToString() + "\n" + "[" + this.Mengeneinheit + "]\n";
 		}
 
 		/// <summary>
@@ -289,8 +287,8 @@ namespace PRIDALOR.LANLAVIK
 			{
 				case eToInlineFormat.Meh_ME:
 					{
-						IMengeneinheit dt = new Mengeneinheit(this.Mengeneinheit);
-						dt.ToInline(ilc,format);
+						IMengeneinheit meh = new Mengeneinheit(this.Mengeneinheit);
+						meh.ToInline(ilc,format);
 					}
 					break;
 				default:
@@ -326,8 +324,8 @@ namespace PRIDALOR.LANLAVIK
 
 			for (int i = 0; i < this.SwitchListe.Count; i++)
 			{
-				SwitchVariable var = (SwitchVariable)this.SwitchListe[i];
-				var.Serialize(writer);
+				SwitchVariable sw = (SwitchVariable)this.SwitchListe[i];
+				sw.Serialize(writer);
 			}
 
 			string tempTemplatePosnum = this.templateposnum == null ? null : this.templateposnum.Posnum;

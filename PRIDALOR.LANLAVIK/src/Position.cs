@@ -79,9 +79,7 @@ namespace PRIDALOR.LANLAVIK
 
 		public override string ToString()
 		{
-			String temp = this.Posnum.ToString();
-			String temp1 = this.Postext.ToString();
-			return temp + "\n" + temp1 + "\n";
+			return this.Posnum.ToString() + "\n" + this.Postext.ToString() + "\n";
 		}
 
 		public string ToString(eToStringFormat format)
@@ -115,9 +113,9 @@ namespace PRIDALOR.LANLAVIK
 			set
 			{
 				// Raises PropertyChanged only on a real change.
-				var b = _IsFiltered != value;
+				var bChanged = _IsFiltered != value;
 				_IsFiltered = value;
-				if (b) this.OnPropertyChanged("IsFiltered");
+				if (bChanged) this.OnPropertyChanged("IsFiltered");
 			}
 		}
 
@@ -217,18 +215,18 @@ namespace PRIDALOR.LANLAVIK
 		{
 			get
 			{
-				string s = "";
+				string sHinweis = "";
 				if (this is KatalogPosition && ((KatalogPosition)this).Hinweistextdaten != null)
 				{
-					s = ((KatalogPosition)this).Hinweistextdaten.getHinweistextZuPosition();
+					sHinweis = ((KatalogPosition)this).Hinweistextdaten.getHinweistextZuPosition();
 				}
 
-				if (!string.IsNullOrEmpty(s))
+				if (!string.IsNullOrEmpty(sHinweis))
 				{
 					IPositionstext textliste = new Positionstext();
 
 					string[] stringSeparators = new string[] { "\n" };
-					string[] lines = s.Split(stringSeparators, StringSplitOptions.None);
+					string[] lines = sHinweis.Split(stringSeparators, StringSplitOptions.None);
 
 					ITextzeile zeile = new Textzeile();
 					int index = 0;
@@ -312,9 +310,9 @@ namespace PRIDALOR.LANLAVIK
 							}
 							else
 							{
-								Teilmenge teilm0 = new Teilmenge(dev1);
-								Teilmenge teilm2 = dev1.Teilmengen.GetTeilmenge(0) as Teilmenge;
-								if (teilm0.KeyCompareTo(teilm2) != 0)
+								Teilmenge teilmNeu = new Teilmenge(dev1);
+								Teilmenge teilmErste = dev1.Teilmengen.GetTeilmenge(0) as Teilmenge;
+								if (teilmNeu.KeyCompareTo(teilmErste) != 0)
 								{
 									return Position.eEquality.teilmenge_notempty;
 								}
@@ -528,19 +526,19 @@ namespace PRIDALOR.LANLAVIK
 							if (this is PRIDALOR.LANLAVIK.DevisPosition)
 							{
 								ilc.Add(lb);
-								string temp = "";
-								temp += this.Posnum.ToString(eToStringFormat.Kap_KKK);
-								SPConline c = new SPConline();
-								temp += c.getSprachzeichen(this.Posnum.Posnum.Substring(3, 1));
-								temp += "/";
+								string sKapitelzeile = "";
+								sKapitelzeile += this.Posnum.ToString(eToStringFormat.Kap_KKK);
+								SPConline spc = new SPConline();
+								sKapitelzeile += spc.getSprachzeichen(this.Posnum.Posnum.Substring(3, 1));
+								sKapitelzeile += "/";
 								if (this is PRIDALOR.LANLAVIK.DevisPosition)
 								{
-									temp += ((PRIDALOR.LANLAVIK.DevisPosition)this).Ausgabejahr.Jahr4;
-									temp += " V'";
-									temp += this.Posnum.Posnum.Substring(4, 2);
+									sKapitelzeile += ((PRIDALOR.LANLAVIK.DevisPosition)this).Ausgabejahr.Jahr4;
+									sKapitelzeile += " V'";
+									sKapitelzeile += this.Posnum.Posnum.Substring(4, 2);
 								}
 								Span span = new Span();
-								Run run = new Run(temp);
+								Run run = new Run(sKapitelzeile);
 								span.Inlines.Add(run);
 								ilc.Add(span);
 							}
@@ -591,27 +589,27 @@ namespace PRIDALOR.LANLAVIK
 			{
 				// Lock-free add: retries until no other thread has replaced the handler list
 				// between the read and the swap.
-				NotificationPos h2 = this.teilmengenChanged;
-				NotificationPos h3;
+				NotificationPos hCurrent = this.teilmengenChanged;
+				NotificationPos hExpected;
 				do
 				{
-					h3 = h2;
-					NotificationPos value2 = (NotificationPos)System.Delegate.Combine(h3, value);
-					h2 = System.Threading.Interlocked.CompareExchange<NotificationPos>(ref this.teilmengenChanged, value2, h3);
+					hExpected = hCurrent;
+					NotificationPos hNew = (NotificationPos)System.Delegate.Combine(hExpected, value);
+					hCurrent = System.Threading.Interlocked.CompareExchange<NotificationPos>(ref this.teilmengenChanged, hNew, hExpected);
 				}
-				while (h2 != h3);
+				while (hCurrent != hExpected);
 			}
 			remove
 			{
-				NotificationPos h2 = this.teilmengenChanged;
-				NotificationPos h3;
+				NotificationPos hCurrent = this.teilmengenChanged;
+				NotificationPos hExpected;
 				do
 				{
-					h3 = h2;
-					NotificationPos value2 = (NotificationPos)System.Delegate.Remove(h3, value);
-					h2 = System.Threading.Interlocked.CompareExchange<NotificationPos>(ref this.teilmengenChanged, value2, h3);
+					hExpected = hCurrent;
+					NotificationPos hNew = (NotificationPos)System.Delegate.Remove(hExpected, value);
+					hCurrent = System.Threading.Interlocked.CompareExchange<NotificationPos>(ref this.teilmengenChanged, hNew, hExpected);
 				}
-				while (h2 != h3);
+				while (hCurrent != hExpected);
 			}
 		}
 		#endregion
@@ -622,27 +620,27 @@ namespace PRIDALOR.LANLAVIK
 		{
 			add
 			{
-				PropertyChangedEventHandler h = this.propertyChanged;
-				PropertyChangedEventHandler h2;
+				PropertyChangedEventHandler hCurrent = this.propertyChanged;
+				PropertyChangedEventHandler hExpected;
 				do
 				{
-					h2 = h;
-					PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)System.Delegate.Combine(h2, value);
-					h = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChanged, value2, h2);
+					hExpected = hCurrent;
+					PropertyChangedEventHandler hNew = (PropertyChangedEventHandler)System.Delegate.Combine(hExpected, value);
+					hCurrent = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChanged, hNew, hExpected);
 				}
-				while (h != h2);
+				while (hCurrent != hExpected);
 			}
 			remove
 			{
-				PropertyChangedEventHandler h = this.propertyChanged;
-				PropertyChangedEventHandler h2;
+				PropertyChangedEventHandler hCurrent = this.propertyChanged;
+				PropertyChangedEventHandler hExpected;
 				do
 				{
-					h2 = h;
-					PropertyChangedEventHandler value2 = (PropertyChangedEventHandler)System.Delegate.Remove(h2, value);
-					h = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChanged, value2, h2);
+					hExpected = hCurrent;
+					PropertyChangedEventHandler hNew = (PropertyChangedEventHandler)System.Delegate.Remove(hExpected, value);
+					hCurrent = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChanged, hNew, hExpected);
 				}
-				while (h != h2);
+				while (hCurrent != hExpected);
 			}
 		}
 

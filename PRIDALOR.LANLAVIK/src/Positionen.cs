@@ -249,8 +249,8 @@ namespace PRIDALOR.LANLAVIK
             while (lo < hi)
             {
                 int mid = (lo + hi) / 2;
-                IPositionsnummer num2 = this.GetPosition(mid).Posnum;
-                if (num2.CompareTo(num) >= 0)
+                IPositionsnummer posnumMid = this.GetPosition(mid).Posnum;
+                if (posnumMid.CompareTo(num) >= 0)
                 {
                     hi = mid;
                 }
@@ -546,18 +546,18 @@ namespace PRIDALOR.LANLAVIK
                     // position "241000…" gives "241000" + "129999" as the maximum.
                     if (text.Length > 0 && text.Length < 6)
                     {
-                        string sood;
+                        string szMax;
                         if (Text_DV.Length > 0 && Text_DV.Length <= 3)
                         {
                             // nur Kapitel angegeben: alle Positionen im Kapitel finden
-                            sood = text.PadRight(12, '9');
+                            szMax = text.PadRight(12, '9');
                         }
                         else
                         {
-                            sood = position.Posnum.Posnum.Substring(0, 6) + text.PadRight(6, '9');
+                            szMax = position.Posnum.Posnum.Substring(0, 6) + text.PadRight(6, '9');
                         }
 
-                        max_posnum = new Positionsnummer(sood);
+                        max_posnum = new Positionsnummer(szMax);
                     }
                     else
                     {
@@ -713,7 +713,7 @@ namespace PRIDALOR.LANLAVIK
                             // three-digit chapter prefix, and it stops after 999.
                             if (typeof(TPosition) == typeof(DevisPosition))
                             {
-                                bool b = l == ePosLevel.ungueltig;
+                                bool bUngueltig = l == ePosLevel.ungueltig;
                                 pos = GetPosition(0);
 
                                 while (pos != null)
@@ -724,7 +724,7 @@ namespace PRIDALOR.LANLAVIK
 
                                     // Unless the level is invalid, a chapter whose number does not
                                     // start with text is skipped but still advanced past.
-                                    if (pos != null && !b && pos.Posnum.Posnum.Length >= text.Length && pos.Posnum.Posnum.Substring(0, text.Length) != text)
+                                    if (pos != null && !bUngueltig && pos.Posnum.Posnum.Length >= text.Length && pos.Posnum.Posnum.Substring(0, text.Length) != text)
                                     {
                                         pos = default(TPosition);
                                     }
@@ -736,11 +736,11 @@ namespace PRIDALOR.LANLAVIK
 
                                     // The next chapter number is formatted with three digits, e.g.
                                     // 41 becomes "042000" + rest.
-                                    int n = int.Parse(posnum.Posnum.Substring(0, 3)) + 1;
+                                    int nNaechstesKapitel = int.Parse(posnum.Posnum.Substring(0, 3)) + 1;
 
-                                    if (n <= 999)
+                                    if (nNaechstesKapitel <= 999)
                                     {
-                                        posnum = new Positionsnummer(n.ToString("D3") + "000" + posnum.Posnum.Substring(6));
+                                        posnum = new Positionsnummer(nNaechstesKapitel.ToString("D3") + "000" + posnum.Posnum.Substring(6));
                                         pos = GetBestMatchingPosition(posnum, new Positionsnummer("999999999999"));
                                     }
                                     else
@@ -878,17 +878,17 @@ namespace PRIDALOR.LANLAVIK
                                 {
                                     // nur für leere Levels
 
-                                    string posnum_max2;
+                                    string posnum_max_full;
                                     if (l <= ePosLevel.Abschnitt000)
                                     {
-                                        posnum_max2 = posnum_max;
+                                        posnum_max_full = posnum_max;
                                     }
                                     else
                                     {
-                                        posnum_max2 = posnum.Posnum.Substring(0, 6) + posnum_max;
+                                        posnum_max_full = posnum.Posnum.Substring(0, 6) + posnum_max;
                                     }
 
-                                    IPositionsnummer posnum_max3 = new Positionsnummer(posnum_max2);
+                                    IPositionsnummer max_posnum = new Positionsnummer(posnum_max_full);
 
                                     pos = GetBestMatchingPosition(posnum, null);
 
@@ -900,7 +900,7 @@ namespace PRIDALOR.LANLAVIK
                                         // Unlike the loop above, this uses i < Count. At the last
                                         // index pos is not reloaded, so it relies on the bound
                                         // check to end the loop.
-                                        while (i < this.Count && pos.Posnum.CompareTo(posnum_max3) <= 0)
+                                        while (i < this.Count && pos.Posnum.CompareTo(max_posnum) <= 0)
                                         {
                                             if (!unter.Contains(pos))
                                             {
@@ -1046,8 +1046,8 @@ namespace PRIDALOR.LANLAVIK
                 {
                     try
                     {
-                        TPosition pos2 = this.GetPosition(0);
-                        posnum = new Positionsnummer(pos2.Posnum.Posnum.Substring(0, 6) + Text.ToUpper());
+                        TPosition posErste = this.GetPosition(0);
+                        posnum = new Positionsnummer(posErste.Posnum.Posnum.Substring(0, 6) + Text.ToUpper());
                         // Replaces the part after the 6-character prefix with the internal eBKP
                         // form of the typed number.
                         posnum.Posnum = posnum.Posnum.Substring(0, 6) + posnum.ToBkpIntern().Substring(6);
@@ -1063,11 +1063,11 @@ namespace PRIDALOR.LANLAVIK
                 {
                     try
                     {
-                        TPosition pos2 = this.GetPosition(0);
-                        string hyer = pos2.Posnum.Posnum.Substring(0, 6);
+                        TPosition posErste = this.GetPosition(0);
+                        string praefix = posErste.Posnum.Posnum.Substring(0, 6);
                         // Catalogue numbers take the 6-character prefix of the first entry, so a
                         // typed "12" becomes prefix + "120000".
-                        posnum = new Positionsnummer(hyer + Text.PadRight(6, '0'));
+                        posnum = new Positionsnummer(praefix + Text.PadRight(6, '0'));
                         pos = new TPosition();
                         pos.Posnum = posnum;
                     }
@@ -1078,7 +1078,7 @@ namespace PRIDALOR.LANLAVIK
                 }
                 else if (typeof(TPosition) == typeof(DevisPosition))
                 {
-                    TPosition pos2 = default(TPosition);
+                    TPosition posImKapitel = default(TPosition);
                     if (Text.Length == 0)
                     {
                         posnum = new Positionsnummer(Text);
@@ -1099,16 +1099,16 @@ namespace PRIDALOR.LANLAVIK
                     {
                         // Looks within the typed chapter, e.g. "241000" to "241999", so that the
                         // chapter prefix comes from an existing position.
-                        pos2 = GetBestMatchingPosition(posnum, new Positionsnummer(posnum.Posnum.Replace('0', '9')));
-                        if (pos2 != null && pos2.Posnum.Posnum.Substring(0, 3) == Text.Substring(0, 3))
+                        posImKapitel = GetBestMatchingPosition(posnum, new Positionsnummer(posnum.Posnum.Replace('0', '9')));
+                        if (posImKapitel != null && posImKapitel.Posnum.Posnum.Substring(0, 3) == Text.Substring(0, 3))
                         {
                             if (Text.Length > 3)
                             {
-                                posnum.Posnum = pos2.Posnum.Posnum.Substring(0, 6) + Text.Substring(3).PadRight(6, '0');
+                                posnum.Posnum = posImKapitel.Posnum.Posnum.Substring(0, 6) + Text.Substring(3).PadRight(6, '0');
                             }
                             else
                             {
-                                posnum = pos2.Posnum;
+                                posnum = posImKapitel.Posnum;
                             }
                             pos = new TPosition();
                             pos.Posnum = posnum;
@@ -1171,32 +1171,32 @@ namespace PRIDALOR.LANLAVIK
                 for (int i = 0; i < ueber.Count; i++)
                 {
                     TPosition p = ueber[i];
-                    string s7 = null;
-                    string s7_versteckt = null;
+                    string sNummer = null;
+                    string sNummer_versteckt = null;
 
                     if (typeof(TPosition) == typeof(KapitelPosition))
                     {
-                        s7 = p.Posnum.ToString(eToStringFormat.Kap_KKK);
-                        s7_versteckt = s7;
+                        sNummer = p.Posnum.ToString(eToStringFormat.Kap_KKK);
+                        sNummer_versteckt = sNummer;
                     }
                     else if (typeof(TPosition) == typeof(eBKPPosition))
                     {
-                        s7 = p.Posnum.ToString(eToStringFormat.Bkp_M_GpE);
-                        s7_versteckt = (s7.Replace(".", "")).Replace(" ", "");
+                        sNummer = p.Posnum.ToString(eToStringFormat.Bkp_M_GpE);
+                        sNummer_versteckt = (sNummer.Replace(".", "")).Replace(" ", "");
                     }
                     else if (typeof(TPosition) == typeof(KatalogPosition))
                     {
-                        s7 = p.Posnum.ToString(eToStringFormat.Pos_PPP);
-                        s7_versteckt = (s7.Replace(".", ""));
+                        sNummer = p.Posnum.ToString(eToStringFormat.Pos_PPP);
+                        sNummer_versteckt = (sNummer.Replace(".", ""));
                     }
                     else if (typeof(TPosition) == typeof(DevisPosition))
                     {
-                        s7 = p.Posnum.ToString(eToStringFormat.Kap_KKK);
+                        sNummer = p.Posnum.ToString(eToStringFormat.Kap_KKK);
                         if (p.Posnum.Level() > ePosLevel.Abschnitt000)
                         {
-                            s7 += p.Posnum.ToString(eToStringFormat.Pos_PPP);
+                            sNummer += p.Posnum.ToString(eToStringFormat.Pos_PPP);
                         }
-                        s7_versteckt = (s7.Replace(".", ""));
+                        sNummer_versteckt = (sNummer.Replace(".", ""));
                     }
                     else
                     {
@@ -1205,11 +1205,11 @@ namespace PRIDALOR.LANLAVIK
 
                     // Only as many characters as were typed are compared, so "24" matches "241…".
                     // The first match in list order wins.
-                    if (s7_versteckt.Length > Text.Length)
+                    if (sNummer_versteckt.Length > Text.Length)
                     {
-                        s7_versteckt = s7_versteckt.Remove(Text.Length);
+                        sNummer_versteckt = sNummer_versteckt.Remove(Text.Length);
                     }
-                    if (Text.ToUpper().CompareTo(s7_versteckt) == 0 && bestMatch == null)
+                    if (Text.ToUpper().CompareTo(sNummer_versteckt) == 0 && bestMatch == null)
                     {
                         bestMatch = p;
                     }

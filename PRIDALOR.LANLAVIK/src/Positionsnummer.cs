@@ -25,8 +25,7 @@ namespace PRIDALOR.LANLAVIK
             // "059100/1".
             if (length > 6 && length <= 9)
             {
-                int number = length - 6;
-                ret += "/" + posnum.Substring(6, number);
+                ret += "/" + posnum.Substring(6, length - 6);
             }
             else if (posnum.Length > 9)
             {
@@ -66,12 +65,12 @@ namespace PRIDALOR.LANLAVIK
                     if (level >= ePosLevel.Hauptposition)
                     {
                         string pPP = posnum.Substring(6, 3);
-                        string x = posnum.Substring(9);
-                        if (x == "000" || x == "")
+                        string unterpos = posnum.Substring(9);
+                        if (unterpos == "000" || unterpos == "")
                         {
                             return pPP;
                         }
-                        return pPP + "." + x;
+                        return pPP + "." + unterpos;
 
                     }
                     else if (level < ePosLevel.Abschnitt)
@@ -95,8 +94,8 @@ namespace PRIDALOR.LANLAVIK
                     SPConline spc = new SPConline();
                     // Character 3 is passed to SPConline to get the text shown between chapter and
                     // the two digits at 4–5.
-                    string schl = spc.getSprachzeichen(posnum.Substring(3, 1));
-                    return posnum.Substring(0,3) + " " + schl + "/" + posnum.Substring(4,2);
+                    string sprachzeichen = spc.getSprachzeichen(posnum.Substring(3, 1));
+                    return posnum.Substring(0,3) + " " + sprachzeichen + "/" + posnum.Substring(4,2);
                     
 
                 default :
@@ -308,8 +307,7 @@ namespace PRIDALOR.LANLAVIK
 
         public object Clone()
         {
-            Positionsnummer p = new Positionsnummer(this.Posnum);
-            return p;
+            return new Positionsnummer(this.Posnum);
         }
         
         public string ToBkpExternFormatiert()
@@ -380,16 +378,16 @@ namespace PRIDALOR.LANLAVIK
 
             // The level is the number of characters after the first six: none, one, two, three, or
             // more.
-            string s = this.Posnum.Substring(6);
-            if (s.Length == 0)
+            string bkpCode = this.Posnum.Substring(6);
+            if (bkpCode.Length == 0)
                 return eBkpLevel.Dokumenttitel;
-            else if (s.Length == 1)
+            else if (bkpCode.Length == 1)
                 return eBkpLevel.maingroup;
-            else if (s.Length <= 2)
+            else if (bkpCode.Length <= 2)
                 return eBkpLevel.elementgroup;
-            else if (s.Length <= 3)
+            else if (bkpCode.Length <= 3)
                 return eBkpLevel.element;
-            else if (s.Length > 3)
+            else if (bkpCode.Length > 3)
                 return eBkpLevel.subelement;
             else 
                 return eBkpLevel.ungueltig;
@@ -397,14 +395,14 @@ namespace PRIDALOR.LANLAVIK
 
         public eAnwLevel AnwLevel() // Positionsnummer vom Typ Anwendung
         {
-            string s = this.Posnum.Substring(6);
+            string anwNum = this.Posnum.Substring(6);
             // The application number is read as three two-digit pairs after character 6; a tail
             // shorter than six characters throws.
-            if (s.Substring(0,6).Equals("000000"))
+            if (anwNum.Substring(0,6).Equals("000000"))
                 return eAnwLevel.Dokumenttitel;
-            else if (s.Substring(2,4).Equals("0000"))
+            else if (anwNum.Substring(2,4).Equals("0000"))
                 return eAnwLevel.Haupttitel;
-            else if (s.Substring(4, 2).Equals("00"))
+            else if (anwNum.Substring(4, 2).Equals("00"))
                 return eAnwLevel.Titel;
             return eAnwLevel.Absatz;
         }
@@ -428,12 +426,12 @@ namespace PRIDALOR.LANLAVIK
                 else
                     return ePosLevel.Kapiteluntergruppe;
             }
-            string s = this.Posnum.Substring(0, 3); // nur die Kapitelnummer
+            string kapNum = this.Posnum.Substring(0, 3); // nur die Kapitelnummer
 
             // teste ob vollständig
-            if (s.Substring(1, 2).Equals("00"))
+            if (kapNum.Substring(1, 2).Equals("00"))
                 return ePosLevel.Kapitelgruppe;
-            else if (s.Substring(2, 1).Equals("0"))
+            else if (kapNum.Substring(2, 1).Equals("0"))
                 return ePosLevel.Kapiteluntergruppe;
             else
                 return ePosLevel.Kapitel;
@@ -450,8 +448,8 @@ namespace PRIDALOR.LANLAVIK
             if (this.Posnum.Length <= 6) // nur die Kapitelnummer
                 return KapLevel();
 
-            string s = Posnum.Substring(6);
-            return Level(ref s, null);
+            string posTeil = Posnum.Substring(6);
+            return Level(ref posTeil, null);
         }
 
         /// <summary>
@@ -654,10 +652,10 @@ namespace PRIDALOR.LANLAVIK
                 {
                     // The six chapter characters are always kept, then the tail is cut to the
                     // target length and padded to six.
-                    int captainsatsteinbruch = 6;
-                    ret = ret.Substring(captainsatsteinbruch, pos2 - captainsatsteinbruch);
+                    int kapLaenge = 6;
+                    ret = ret.Substring(kapLaenge, pos2 - kapLaenge);
                     ret = ret.PadRight(6, padWith);
-                    tmpPosNum = new Positionsnummer((Posnum.Substring(0, captainsatsteinbruch)) + ret);
+                    tmpPosNum = new Positionsnummer((Posnum.Substring(0, kapLaenge)) + ret);
 
                     // Cutting can drop below the wanted level, for example "200" when the target
                     // needs "201"; only with mandatoryLevel is null returned then.
@@ -694,30 +692,30 @@ namespace PRIDALOR.LANLAVIK
         {
             // A reserve window is found by a 9 in chapter digits with a non-zero third digit, or a
             // 9 at indexes 7 to 10.
-            string text = Posnum;
+            string nummer = Posnum;
 
             // Wenn Eintrag leer kann es sich nicht um Reservefenster handeln
-            if (String.IsNullOrEmpty(text))
+            if (String.IsNullOrEmpty(nummer))
                 return false;
 
             // Sonderregelung für Eintrag_Dokumenttitel2
             // Beginnt die ganze Nummer mit 8 ist es nie ein
             // Reservefenster
-            if (text[0] == '8')
+            if (nummer[0] == '8')
                 return false;
 
             // Die Nummer per Charakter durchwandern
-            for (int i = 0; i < text.Length; i++)
+            for (int i = 0; i < nummer.Length; i++)
             {
                 //Der Charakter ist 9
-                if (text[i] == '9')
+                if (nummer[i] == '9')
                 {
                     //Die Pos der 9 ist noch im Kapitel
                     if (i < 3)
                     {
                         // Ist der 3. Charakter nicht "0", dann ist es
                         // ein Reservefenster
-                        if (text.Length >= 3 && text[2] != '0')
+                        if (nummer.Length >= 3 && nummer[2] != '0')
                             return true;
                     }
                     else // Die 9 liegt hinter dem Kapitel
