@@ -382,8 +382,7 @@ namespace PRIDALOR.LANLAVIK
         /// <returns>Die geklonten Eco-Devis-Daten.</returns>
         public EcoDevis Clone()
         {
-            EcoDevis ecoDevisClone = new EcoDevis(this);
-            return ecoDevisClone;
+            return new EcoDevis(this);
         }
     }
 }

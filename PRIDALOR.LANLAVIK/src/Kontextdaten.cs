@@ -364,26 +364,26 @@ namespace PRIDALOR.LANLAVIK
    
   npkPos = new String[prd.npkPos.Length];
 
-   String p3 = "";
-   String p4 = "";
+   String mainNumber = "";
+   String subNumber = "";
 
    for (int idx = 0; idx< prd.npkPos.Length; idx++) 
    {
      // Each entry must hold at least 6 characters, or Substring throws
      // ArgumentOutOfRangeException. The first three become the main number and the next three the
      // sub-number; anything past character 6 is dropped.
-     p3 = prd.npkPos[idx].Substring(0,3);
-     p4 = prd.npkPos[idx].Substring(3,3);
+     mainNumber = prd.npkPos[idx].Substring(0,3);
+     subNumber = prd.npkPos[idx].Substring(3,3);
      
      // A sub-number of "000" is left out, so "123000" becomes "123" and "123045" becomes
      // "123.045". The comparison is exact, so "0" or "00" would still get a dot.
-     if(p4=="000")
+     if(subNumber=="000")
      {
-        npkPos[idx] = p3;
+        npkPos[idx] = mainNumber;
      }
      else
      {
-       npkPos[idx] = p3+"."+p4; 
+       npkPos[idx] = mainNumber+"."+subNumber; 
      }
    }
   }
@@ -508,8 +508,7 @@ namespace PRIDALOR.LANLAVIK
 
   public PosDateien Clone()
   {
-   PosDateien posDateien = new PosDateien(this);
-   return posDateien;
+   return new PosDateien(this);
   }
 
   #endregion
@@ -984,8 +983,7 @@ namespace PRIDALOR.LANLAVIK
 
   public PRDDetail Clone()
   {
-   PRDDetail detail = new PRDDetail(this);
-   return detail;
+   return new PRDDetail(this);
   }
 
   #endregion
@@ -1147,8 +1145,7 @@ namespace PRIDALOR.LANLAVIK
 
   public PRDEintrag Clone()
   {
-   PRDEintrag prdEintrag = new PRDEintrag(this);
-   return prdEintrag;
+   return new PRDEintrag(this);
   }
 
   #endregion

@@ -243,8 +243,7 @@ namespace PRIDALOR.LANLAVIK
             // PRDDetail instead of a PRDEintrag.
             ZuVariable.TryGetValue("p" + varnr, out kontextdatum);
 
-            PRDEintrag prd = kontextdatum as PRDEintrag;
-            return prd;
+            return kontextdatum as PRDEintrag;
         }
 
         /// <summary>
@@ -273,8 +272,7 @@ namespace PRIDALOR.LANLAVIK
             // The key is shared with PRDEintrag, so a stored PRDEintrag makes this return null.
             ZuVariable.TryGetValue("p" + varnr, out kontextdatum);
 
-            PRDDetail prd = kontextdatum as PRDDetail;
-            return prd;
+            return kontextdatum as PRDDetail;
         }
 
         /// <summary>
@@ -345,8 +343,7 @@ namespace PRIDALOR.LANLAVIK
             Kontextdatum kontextdatum = null;
             ZuVariable.TryGetValue("x" + varnr, out kontextdatum);
 
-            PosDateien pd = kontextdatum as PosDateien;
-            return pd;
+            return kontextdatum as PosDateien;
         }
 
         /// <summary>
@@ -424,8 +421,7 @@ namespace PRIDALOR.LANLAVIK
             Kontextdatum kontextdatum = null;
             ZuVariable.TryGetValue("e" + mark + varnr, out kontextdatum);
 
-            EcoDevis eco = kontextdatum as EcoDevis;
-            return eco;
+            return kontextdatum as EcoDevis;
         }
 
         /// <summary>
@@ -439,16 +435,16 @@ namespace PRIDALOR.LANLAVIK
             {
                 // The lower-case mark "e" is checked first, so if both exist the result is "e"; an
                 // empty string means none was found.
-                string test1 = "ee" + varnr;
+                string key = "ee" + varnr;
                 Kontextdatum kontextdatum;
-                if (ZuVariable.TryGetValue(test1, out kontextdatum))
+                if (ZuVariable.TryGetValue(key, out kontextdatum))
                 {
                     EKennzeichnung = "e";
                 }
                 else
                 {
-                    test1 = "eE" + varnr;
-                    if (ZuVariable.TryGetValue(test1, out kontextdatum))
+                    key = "eE" + varnr;
+                    if (ZuVariable.TryGetValue(key, out kontextdatum))
                     {
                         EKennzeichnung = "E";
                     }
@@ -567,8 +563,7 @@ namespace PRIDALOR.LANLAVIK
             Kontextdatum kontextdatum = null;
             ZuVariable.TryGetValue("k" + varnr, out kontextdatum);
 
-            Korrekturinformation korr = kontextdatum as Korrekturinformation;
-            return korr;
+            return kontextdatum as Korrekturinformation;
         }
 
         #endregion
@@ -615,12 +610,12 @@ namespace PRIDALOR.LANLAVIK
                         if (pd_This != null)
                         {
 
-                            Kontextdatum test = null;
+                            Kontextdatum kontextdatumThat = null;
                             if (That.ZuVariable != null)
                             {
-                                That.ZuVariable.TryGetValue(kvPair.Key, out test);
+                                That.ZuVariable.TryGetValue(kvPair.Key, out kontextdatumThat);
                             }
-                            PosDateien pd_That = test as PosDateien;
+                            PosDateien pd_That = kontextdatumThat as PosDateien;
 
                             // A missing bundle or a different kind under the same key on the other
                             // side counts as unequal.

@@ -25,7 +25,7 @@ namespace PRIDALOR.LANLAVIK
         /// Copy contructor
         /// </summary>
         /// <param name="that">Object to copy from</param>
-        public Mediainfo( Mediainfo that ) : base((KontextdatenInformationsdatei)that)
+        public Mediainfo( Mediainfo that ) : base(that)
         {
             Name = that.Name;
             FilenameUnique = that.FilenameUnique;

@@ -576,13 +576,13 @@ namespace PRIDALOR.CRBService
 
             sErr = "";
 
-            download prd = null;
+            download prdDownload = null;
 
             if (d_prdSvc != null)
             {
                 try
                 {
-                    prd = d_prdSvc.getDownload(license, customer, id);
+                    prdDownload = d_prdSvc.getDownload(license, customer, id);
                 }
                 catch (FaultException ex)
                 {
@@ -600,7 +600,7 @@ namespace PRIDALOR.CRBService
                     sErr = sMsgErrPrefix + ex.Message;
                 }
             }
-            return prd;
+            return prdDownload;
         }
 
         /// PRD webservice: get PRD detail

@@ -21,9 +21,9 @@ namespace PRIDALOR.LANLAVIKService
 
             // The context is taken from the last entry of the chapter directory; an empty
             // directory makes this index -1 and throws.
-            var positionen = npk.Kapitelverzeichnis.Liste[npk.Kapitelverzeichnis.Liste.Count-1].Posnum;
-            iChapter = positionen.KapToInt();
-            sChapter = positionen.ToString(LANLAVIK.eToStringFormat.Kap_KKK);
+            var posnum = npk.Kapitelverzeichnis.Liste[npk.Kapitelverzeichnis.Liste.Count-1].Posnum;
+            iChapter = posnum.KapToInt();
+            sChapter = posnum.ToString(LANLAVIK.eToStringFormat.Kap_KKK);
 
             strLanguage = "de";
             // Jahr4 must hold digits only, or int.Parse throws and construction fails.
