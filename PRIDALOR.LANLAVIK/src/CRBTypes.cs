@@ -72,8 +72,7 @@ namespace PRIDALOR.LANLAVIK
                 string str = reader.ReadStringNullable();
                 if (str != null)
                 {
-                    Positionsnummer it = new Positionsnummer(str);
-                    requiredNum[i] = it;
+                    requiredNum[i] = new Positionsnummer(str);
                 }
             }
             int count2 = reader.ReadInt32();
@@ -83,8 +82,7 @@ namespace PRIDALOR.LANLAVIK
                 string str = reader.ReadStringNullable();
                 if (str != null)
                 {
-                    Positionsnummer it = new Positionsnummer(str);
-                    disallowedNum[i] = it;
+                    disallowedNum[i] = new Positionsnummer(str);
                 }
             }
         }

@@ -107,7 +107,7 @@ namespace PRIDALOR.LANLAVIK
 
             // Only these two classifications carry a source and edition that must match; other
             // lists skip straight to the entry merge.
-            if (this.Classification == "COSTTYPECLASSIFICATION" || this.Classification == "ELEMENTCLASSIFICATION")
+            if (this.Classification == cGliederungsart.KostenArt || this.Classification == cGliederungsart.ElementArt)
             {
                 // An empty target takes the header of the source list as its own.
                 if (this.Count == 0)
@@ -339,8 +339,7 @@ namespace PRIDALOR.LANLAVIK
 
         public bool dummymethode()
         {
-            bool b = false;
-            return b;
+            return false;
         }
 
     }

@@ -9,7 +9,7 @@ namespace PRIDALOR.LANLAVIK
     /// OnCollectionChanged.
     /// </summary>
     [Serializable]
-    public class ObservableSortedList<IPositionsnummer, TPosition> : SortedList<IPositionsnummer, TPosition>, INotifyCollectionChanged
+    public class ObservableSortedList<TPositionsnummer, TPosition> : SortedList<TPositionsnummer, TPosition>, INotifyCollectionChanged
     {
         #region Properties
 
@@ -71,7 +71,7 @@ namespace PRIDALOR.LANLAVIK
         /// <summary>
         /// Single-item form, for Add or Remove of one key/value pair.
         /// </summary>
-        public virtual void OnCollectionChanged( NotifyCollectionChangedAction action, KeyValuePair<IPositionsnummer, TPosition> obj )
+        public virtual void OnCollectionChanged( NotifyCollectionChangedAction action, KeyValuePair<TPositionsnummer, TPosition> obj )
         {
             NotifyCollectionChangedEventHandler f = CollectionChanged;
 
@@ -84,7 +84,7 @@ namespace PRIDALOR.LANLAVIK
         /// Replace form: the new item comes before the old one, as NotifyCollectionChangedEventArgs
         /// expects.
         /// </summary>
-        public virtual void OnCollectionChanged( NotifyCollectionChangedAction action, KeyValuePair<IPositionsnummer, TPosition> objNew, KeyValuePair<IPositionsnummer, TPosition> objOld )
+        public virtual void OnCollectionChanged( NotifyCollectionChangedAction action, KeyValuePair<TPositionsnummer, TPosition> objNew, KeyValuePair<TPositionsnummer, TPosition> objOld )
         {
             NotifyCollectionChangedEventHandler f = CollectionChanged;
 
@@ -97,7 +97,7 @@ namespace PRIDALOR.LANLAVIK
         /// <summary>
         /// Replace form with the index of the replaced item.
         /// </summary>
-        public virtual void OnCollectionChanged( NotifyCollectionChangedAction action, KeyValuePair<IPositionsnummer, TPosition> objNew, KeyValuePair<IPositionsnummer, TPosition> objOld, int idx )
+        public virtual void OnCollectionChanged( NotifyCollectionChangedAction action, KeyValuePair<TPositionsnummer, TPosition> objNew, KeyValuePair<TPositionsnummer, TPosition> objOld, int idx )
         {
             NotifyCollectionChangedEventHandler f = CollectionChanged;
 

@@ -9,7 +9,7 @@ namespace PRIDALOR.LANLAVIK
     /// calls, because SortedList itself fires none.
     /// </summary>
     [Serializable]
-    public class ObservableSortedSuchtitelList<IPositionstext> : SortedList<IPositionstext, IPositionstext>, INotifyCollectionChanged
+    public class ObservableSortedSuchtitelList<TPositionstext> : SortedList<TPositionstext, TPositionstext>, INotifyCollectionChanged
     {
         #region Constructor
 

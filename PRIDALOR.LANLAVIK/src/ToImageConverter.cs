@@ -37,7 +37,7 @@ namespace PRIDALOR.LANLAVIK
 
                     // The source image needs its stream open until it is copied; the new Bitmap is
                     // no longer tied to the stream, so both can be released afterwards.
-                    Bitmap rotateBitmap = new Bitmap( srcImage );
+                    Bitmap copyBitmap = new Bitmap( srcImage );
                     srcImage.Dispose();
                     stream.Close();
                     stream.Dispose();
@@ -46,12 +46,12 @@ namespace PRIDALOR.LANLAVIK
                     MemoryStream ms = new MemoryStream();
                     // The copy is re-encoded as TIFF into a fresh stream, so the BitmapImage
                     // always decodes TIFF whatever the source format was.
-                    rotateBitmap.Save( ms, ImageFormat.Tiff );
+                    copyBitmap.Save( ms, ImageFormat.Tiff );
                     // The stream must be rewound after Save, otherwise BitmapImage would read from
                     // the end and find no data.
                     ms.Position = 0;
-                    rotateBitmap.Dispose();
-                    rotateBitmap = null;
+                    copyBitmap.Dispose();
+                    copyBitmap = null;
                     // Almaceno el flujo de memoria en el bitmap
 
                     try

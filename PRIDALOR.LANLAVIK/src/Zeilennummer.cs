@@ -61,12 +61,12 @@ namespace PRIDALOR.LANLAVIK
                 IZeilennummer other = (IZeilennummer)obj;
                 // The variable number sorts first and the line number breaks ties; a null
                 // VariableNr or ZeileNr on this side throws.
-                int num = this.VariableNr.CompareTo(other.VariableNr);
-                if (num == 0)
+                int result = this.VariableNr.CompareTo(other.VariableNr);
+                if (result == 0)
                 {
-                    num = this.ZeileNr.CompareTo(other.ZeileNr);
+                    result = this.ZeileNr.CompareTo(other.ZeileNr);
                 }
-                return num;
+                return result;
             }
             else
             {
